@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Root object returned by GameData.GetAnimationData.
+/// </summary>
+public class AnimationData {	
+	public PrimaryAnimationData[] primaryAnimationData;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour with no members.
+/// </summary>
+public class CatSpeedController : MonoBehaviour
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ComicTypeAudio
+{
+	public string audioName;
+	public float playTime;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Placeholder save type; it holds no fields yet.
+/// </summary>
+public class TutorTipsSaveData
+{
+
+    public TutorTipsSaveData() { }
+
+}

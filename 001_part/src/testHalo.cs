@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class testHalo : MonoBehaviour
+{
+  public GameObject yellow;
+  
+  public GameObject white;
+  
+  private int currentIndex = 0;
+	// Use this for initialization
+	void Start ()
+	{
+	  InvokeRepeating("switchHalo", 1f, 1f);
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	 
+	}
+	
+	private void switchHalo()
+	{
+	  // Alternates every second: yellow on even ticks, white on odd ticks.
+	  enableWhite(currentIndex % 2 == 0);
+	  currentIndex ++;
+	}
+	
+	private void enableWhite(bool b)
+	{
+	   yellow.SetActiveRecursively(b);
+	   white.SetActiveRecursively(!b);
+	}
+}
