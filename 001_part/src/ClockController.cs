@@ -24,7 +24,7 @@ public class ClockController : MonoBehaviour
 	
 	void Update(){
 		// Text is only updated on the main screen and while the clock is visible.
-		if(MainSceneController.CurrentGameState != GameState.StateType.MAIN){
+		if(MainSceneController.CurrentGameState != GameState.InOwnBehaviourMode){
 			return;
 		}
 		if(!timeObj.active){

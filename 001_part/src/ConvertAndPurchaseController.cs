@@ -1,41 +1,5 @@
 using UnityEngine;
 
-public enum ConvertGameCoinsBtnType
-{
-	Pack0,
-	Pack1,
-	Pack2,
-	Pack3,
-	Pack4,
-	Pack5,
-	CustomPack,
-}
-
-public enum PurchaseBtnType
-{
-	Product0,
-	Product1,
-	Product2,
-	Product3,
-	Product4,
-	Product5,
-	Product6,
-	Product7,
-	Product8,
-	Product9,
-	Tapjoy,
-	Offer1,
-	Offer2,
-}
-public enum CurrencyDialogBtnType
-{
-	ToConvertPage,
-	ToPurchasePage,
-	CloseConventPage,
-	ClosePurchasePage,
-}
-
-
 public class ConvertAndPurchaseController : MonoBehaviour 
 {
 	/// <summary>

@@ -146,7 +146,7 @@ public class FeedController : MonoBehaviour {
 	public static void ClickedBtn(FeedBtnType fbt) {
 
 		switch ( fbt ) {
-	        case FeedBtnType.Back:
+	        case FeedBtnType.Close:
                 AudioController.PlayOneShot(5);
 				CloseFeedPage( true );
 				break;

@@ -135,12 +135,12 @@ public class FreeCamController : MonoBehaviour
 
         if (b)
         {
-          // One-finger input rotates in free mode and pans and zooms otherwise.
-          _Instance.touchOrbitControl.modeWithTouchCount[0] = TouchOrbitControl.ManiputeMode.CAMERA_ROTATE;
+          // One-finger input rotates in free mode and pans otherwise.
+          _Instance.touchOrbitControl.modeWithTouchCount[0] = TouchOrbitControl.ManiputeMode.Rotate;
         }
         else
         {
-            _Instance.touchOrbitControl.modeWithTouchCount[0] = TouchOrbitControl.ManiputeMode.CAMERA_PAN_AND_ZOOM;
+            _Instance.touchOrbitControl.modeWithTouchCount[0] = TouchOrbitControl.ManiputeMode.Pan;
         }
     }
 

@@ -50,7 +50,7 @@ public enum CurrencyType {
 }
 
 public enum DetectorType {
-	HitDetector,
+	TriggerCheck,
 	MissDetector,
 }
 

@@ -391,7 +391,7 @@ public class GameViewController : MonoBehaviour {
 						RequestType.PremiumCoins,10,
 						"OK",
 						new ConfirmDialogController.EmptyDelegate(GameController.RecoverEnergy),
-						"Cancel");
+						"Cancel", null);
 				}
 				break;
 			case GameViewBtnType.Tutorial:

@@ -143,7 +143,7 @@ public class JobController : MonoBehaviour {
         }
         
 		switch ( jbt ) {
-	        case JobBtnType.Back:
+	        case JobBtnType.Close:
                 AudioController.PlayOneShot(5);
 				CloseJobPage( true );
 				break;

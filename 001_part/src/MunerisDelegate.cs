@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Muneris;
+using static Muneris;
 
 #region MessageListener
 //============================================================

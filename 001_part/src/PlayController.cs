@@ -139,7 +139,7 @@ public class PlayController : MonoBehaviour {
         }
 
 		switch ( pbt ) {
-	        case PlayBtnType.Back:
+	        case PlayBtnType.Close:
                 AudioController.PlayOneShot(5);
 				ClosePlayPage( true );
 				break;

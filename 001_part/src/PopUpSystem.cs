@@ -2,27 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public enum PopUpDialogType
-{
-    Tutor,
-    Emma,
-    Jamie,
-    Oscar,
-    CatLvUp,
-    StarLvUp,
-    PopUpMsg,
-    FacebookLogin,
-    Loading
-}
-
-public enum PopUpBtnType
-{
-    Close,
-    NextPage,
-    PreviousPage,
-    LoginFaceBook
-}
-
 [Serializable]
 public class PopUpType
 {

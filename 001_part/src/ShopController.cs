@@ -405,14 +405,14 @@ public class ShopController : MonoBehaviour {
      * click btn
      */
     public static void ClickedBtn(ShopBtnType sbt) {
-        // Buttons are ignored while a purchase view is open, so Exit cannot close the shop under
+        // Buttons are ignored while a purchase view is open, so Close cannot close the shop under
         // it.
         if(PurchaseViewController.HaveOpenedPurchaseView()) {
             return;
         }
 
         switch(sbt) {
-            case ShopBtnType.Exit:
+            case ShopBtnType.Close:
                 AudioController.PlayOneShot(5);
                 CloseShopPage(true);
                 break;

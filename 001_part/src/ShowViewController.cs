@@ -246,7 +246,7 @@ public class ShowViewController : MonoBehaviour {
         }
 
         switch(sbt) {
-            case ShowBtnType.Exit:
+            case ShowBtnType.Close:
             AudioController.PlayOneShot(5);
             CloseShowPage(true);
             break;

@@ -1,23 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum TitleScreenState
-{
-    Title,
-    SelectCat,
-    SelectSex,
-    Naming,
-    Continous,
-}
-
-public enum TitleScreenBtnType
-{
-    Game,
-    MoreGame,
-    Options,
-    CloseOptionsBtn,
-}
-
 /// <summary>
 /// Drives the title flow: Title, then SelectCat, SelectSex and Naming for a new pet, or Continous
 /// once the main scene is loading.

@@ -1,17 +1,5 @@
 using UnityEngine;
 
-public enum TitleScreenDialogBtnType
-{
-	SelectCatOK,
-	SelectCatCancel,
-	SelectSexOK,
-	SelectSexCancel,
-	NamingOK,
-	NamingCancel,	
-	WarningOk,
-	CancelKeyboard
-}
-
 /// <summary>
 /// Forwards a dialog button touch to the title controller with its configured type.
 /// </summary>

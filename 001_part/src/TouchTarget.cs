@@ -80,8 +80,8 @@ public class TouchTarget : GUI3D
 	{
 		for(int i=0;i<petBehaviourController.Length;i++)
 		{
-			// Only idle pets take the new target; the pointer is recreated once per idle pet.
-			if(petBehaviourController[i].currentPetState==PetState.Idle)
+			// Only pets in own-behaviour mode take the new target; one pointer is made per such pet.
+			if(petBehaviourController[i].currentPetState==PetState.OwnBehaviourMode)
 			{
 				petBehaviourController[i].updateTargetPoint(target);
 				genPointer(target);
@@ -100,8 +100,8 @@ public class TouchTarget : GUI3D
 	
 	private void ClickScreen(FingerTouch ft)
 	{
-		// Taps only count in the main menu, with no tutorial, quest dialog or pop-up open.
-		if(MainSceneController.CurrentGameState!=GameStateType.mainMenu)
+		// Taps only count in own-behaviour (free) mode, with no tutorial, quest dialog or pop-up open.
+		if(MainSceneController.CurrentGameState!=GameState.InOwnBehaviourMode)
 			return;
 		
 		if(PopUpSystem.IsInTutorMode)

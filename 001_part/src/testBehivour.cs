@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum TestBehaivourType
-{
-  idle,
-  walk,
-}
-
 /// <summary>
 /// Test wanderer: switches at random between idling and walking to a random point.
 /// </summary>

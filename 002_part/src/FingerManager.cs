@@ -385,13 +385,3 @@ public class FingerManager : MonoBehaviour
 		
 	}
 }
-
-/// <summary>
-/// Touch state kept between frames: the colliders hit on Began, and whether the touch last moved.
-/// </summary>
-public class Finger
-{
-	public Touch touch;
-	public ArrayList colliders = new ArrayList();
-	public bool moved=false;
-}

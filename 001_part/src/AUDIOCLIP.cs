@@ -1,0 +1,3 @@
+public static class AUDIOCLIP {
+	public const int DIALOG_SOUND = 6;
+}

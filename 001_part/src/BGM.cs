@@ -1,0 +1,3 @@
+public static class BGM {
+	public const int MainBGM = 0;
+}

@@ -1,0 +1,3 @@
+public static class Background_Music_List {
+	public const int Title_Screen = 0;
+}
