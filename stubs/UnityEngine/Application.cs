@@ -16,12 +16,14 @@ namespace UnityEngine
 		public static string loadedLevelName = "";
 		public static bool isWebPlayer { get { return false; } }
 		public static bool isEditor { get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor; } }
-		public static int loadedLevel { get { return 0; } }
+		// Levels are numbered in the order they are first loaded; the boot scene is 0.
+		static readonly List<string> levels = new List<string> { "" };
+		public static int loadedLevel { get { int i = levels.IndexOf(loadedLevelName); return i < 0 ? levels.Count : i; } }
 		public static bool quitRequested;
 		public static readonly List<string> openedURLs = new List<string>();
 
 		// The level loads at the end of the frame, as in Unity.
-		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
+		public static void LoadLevel(string name) { Engine.pendingLevel = name; if (!levels.Contains(name)) levels.Add(name); }
 		public static void Quit() { quitRequested = true; }
 		public static void OpenURL(string url) { openedURLs.Add(url); }
 	}
