@@ -67,6 +67,14 @@ static class Host
 		return init;
 	}
 
+	// A finger down and up on a button, as FingerManager sends them to what it hits.
+	public static void Tap(Component button)
+	{
+		var touch = new FingerTouch(button.transform.position, Vector2.zero);
+		button.SendMessage("FingerBegin", touch, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("FingerEnd", touch, SendMessageOptions.DontRequireReceiver);
+	}
+
 	public static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
 	// A child object under parent, with the components given.

@@ -956,8 +956,8 @@ public class GameController : MonoBehaviour {
 				{
 					EtceteraAndroid.askForReviewNow("Rating", "If you like it, please support us by rating Cat Runway! Thank you!", CurrentPlatformSetting.bundleID);
 				}
-				GameData.GameStatisticsDatas.loginTimes ++;
 			}
+			GameData.GameStatisticsDatas.loginTimes ++;
 			GameData.SaveGameStatisticsData();
 		}	
 	}

@@ -75,6 +75,10 @@ namespace UnityEngine
 			if (pendingLevel != null) LoadLevelNow();
 		}
 
+		// The device sends the application to the background (true) or back (false); quitting.
+		public static void Pause(bool paused) { foreach (MonoBehaviour mb in Behaviours().Where(Runs)) mb.Call("OnApplicationPause", paused, true); }
+		public static void Quit() { foreach (MonoBehaviour mb in Behaviours().Where(Runs)) mb.Call("OnApplicationQuit"); }
+
 		// Runs frames until the condition holds; false if it never did within maxFrames.
 		public static bool RunUntil(Func<bool> condition, int maxFrames = 3000)
 		{
