@@ -71,6 +71,24 @@ public class OptionsTests
 	}
 
 	[Fact]
+	public void HudOptionsButtonOpensThePageAndCloseReturnsToTheMenu()
+	{
+		MainScene s = MainScene.Build(before: scene => MainScene.Fill(scene.root.AddComponent<OptionsController>()));
+		MainSceneController.ChangeGameState(GameState.InGameMode);
+		s.view.clickedBtn(GameViewBtnType.Options);
+		Assert.True(DialogController.IsDialogOpened("OptionsDialog"));
+		Assert.Equal(GameState.InOptions, MainSceneController.CurrentGameState);
+
+		var close = Host.Add<OptionsDialogBtn>("Close");
+		close.optionsDialogBtnType = OptionsDialogBtnType.Close;
+		Engine.Step();
+		Host.Tap(close);
+		Engine.RunSeconds(2.5f);
+		Assert.False(DialogController.IsDialogOpened("OptionsDialog"));
+		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
+	}
+
+	[Fact]
 	public void PauseSchedulesNotificationsOnlyWhenOnAndResumeCancelsThem()
 	{
 		Host.Boot();
