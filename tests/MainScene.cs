@@ -95,6 +95,10 @@ public class MainScene
 		s.main.touchOrbitControl = cam.GetComponent<TouchOrbitControl>();
 
 		before?.Invoke(s);
+		s.main.gameObject.active = false;   // wakes last, so what `before` added hears the pet's first build
+		s.main.transform.parent = null;
+		s.main.transform.parent = s.root.transform;
+		s.main.gameObject.active = true;
 		s.root.active = true;
 		Engine.Step();
 		return s;

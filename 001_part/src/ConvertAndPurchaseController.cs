@@ -239,6 +239,7 @@ public class ConvertAndPurchaseController : MonoBehaviour
 	
 	public static void ShowRecieveBox(string msg)
 	{
+		PopUpSystem.StartPopUpMsg(msg);
 	}
 	//---------
 	

@@ -21,9 +21,6 @@ public static class CurrencyController
 	
 	public static int changeRatio=100;
 	
-	/// <summary>
-	/// Both tables start empty here, so conversion lookups throw until rates are filled in.
-	/// </summary>
 	static CurrencyController()
 	{
 		InitXML();
@@ -45,6 +42,14 @@ public static class CurrencyController
 	
 	public static void InitXML()
 	{
+		// Each rate is keyed both ways: by its Paws (ConvertPack) and by its coins (ConvertPackKindle).
+		TextAsset textAsset=(TextAsset)Resources.Load("XML/CurrencyExchangeRateData");
+		List<CurrencyExchangeRate> rates=XMLSerializer.DeserializeObject2<List<CurrencyExchangeRate>>(textAsset.text);
+		for(int i=0;i<rates.Count;i++)
+		{
+			CurrencyRatioOfPremium[rates[i].premiumCoins.ToString()]=rates[i];
+			CurrencyRatioOfCoins[rates[i].basicCoinsConvertedTo.ToString()]=rates[i];
+		}
 	}
 	
 	public static void InitAmount(int ownCoins, int ownPremiumCoins)

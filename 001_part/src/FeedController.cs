@@ -117,7 +117,7 @@ public class FeedController : MonoBehaviour {
                 if ( !GameController.CanSpend( CurrencyType.BasicCoin, GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Coins ) ) ) {
                     CurrencyViewController.OpenNotEnoughCoinsDialog( GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Coins ) );
                 } else if ( !GameController.CanSpend( CurrencyType.PremiumCoin, GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.PremiumCoins ) ) ) {
-                    CurrencyViewController.OpenNotEnoughCoinsDialog( GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.PremiumCoins ) );
+                    CurrencyViewController.OpenNotEnoughPCoinsDialog();
                 } else if ( !GameController.CanSpendEnergy(  GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Energy )   ) ) {
 
                     // Energy shortfall offers a refill of 100 energy for 10 premium coins through
@@ -132,6 +132,10 @@ public class FeedController : MonoBehaviour {
                 
                 // give reward if it is a task
                 BubbleController.FinishedTask( BubbleType.Food );
+
+                if ( OnFinishFeedTask != null ) {
+                    OnFinishFeedTask( itemType );
+                }
 
                 _Instance.petBehaviourController.playGameModeAnimation( itemType, itemIndex );
                 // Passes false so the page closes without returning to the main menu, because the

@@ -83,6 +83,7 @@ public class GameData{
 		InitOwnedToysData();
 		InitLastTimeLogin();
 		InitCompFinishTimeData();
+		InitMiniGameStatisticsData();
 		UpdateUnlockIdleAnimation();
 		UpdateUnlockPettingAnimation();
 		IsInited = true;

@@ -109,7 +109,7 @@ public class JobController : MonoBehaviour {
                 if ( !GameController.CanSpend( CurrencyType.BasicCoin, GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Coins ) ) ) {
                     CurrencyViewController.OpenNotEnoughCoinsDialog( GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Coins ) );
                 } else if ( !GameController.CanSpend( CurrencyType.PremiumCoin, GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.PremiumCoins ) ) ) {
-                    CurrencyViewController.OpenNotEnoughCoinsDialog( GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.PremiumCoins ) );
+                    CurrencyViewController.OpenNotEnoughPCoinsDialog();
                 } else if ( !GameController.CanSpendEnergy(  GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Energy )   ) ) {
 
                     // Offers 100 energy for 10 premium coins and also shows the refill tip.
@@ -124,6 +124,10 @@ public class JobController : MonoBehaviour {
                 
                 // give reward if it is a task
                 BubbleController.FinishedTask( BubbleType.Jobs );
+
+                if ( OnFinishJobTask != null ) {
+                    OnFinishJobTask( itemType );
+                }
 
                 _Instance.petBehaviourController.playGameModeAnimation( itemType, itemIndex );
                 // Passes false so the page closes without returning to the main menu while the

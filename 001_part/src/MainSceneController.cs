@@ -171,6 +171,7 @@ public class MainSceneController : MonoBehaviour
 		GameController.OnShopLevelUp						+= onShopLevelUp;
 		GameController.OnBeautyLevelUp						+= onBeautyLevelUp;
 		PetSizeAndTextureController.OnFinishGen				+= onFinishGen;
+		PetSizeAndTextureController.OnRemovePet				+= onRemovePet;
 		
 		TitleScreen.OnFinishLoadingFadeOut					+= onFinishLoadFadeOut;
 	}
@@ -182,6 +183,7 @@ public class MainSceneController : MonoBehaviour
 		GameController.OnShopLevelUp						-= onShopLevelUp;
 		GameController.OnBeautyLevelUp						-= onBeautyLevelUp;
 		PetSizeAndTextureController.OnFinishGen				-= onFinishGen;
+		PetSizeAndTextureController.OnRemovePet				-= onRemovePet;
 		
 		TitleScreen.OnFinishLoadingFadeOut					-= onFinishLoadFadeOut;
 	}
@@ -234,7 +236,11 @@ public class MainSceneController : MonoBehaviour
 		}
 	}
 	
-	private void onFinishGen() { }
+	// The pet's behaviour runs only between init and changePet: it pauses while its body is
+	// rebuilt and starts (or, after a rebuild, resumes) once the new body is there.
+	private void onRemovePet() { petInteractiveController.getPet().changePet(); }
+	
+	private void onFinishGen() { petInteractiveController.getPet().init(); }
 	#endregion
 
 	private void checkingPreviousScene()
@@ -304,7 +310,7 @@ public class MainSceneController : MonoBehaviour
 		// saved over the stored one.
 		if ( _isInited )
 		{
-			GameData.CurrentPlayerData.defaultCamDistance	= touchOrbit.distance;
+			GameData.CurrentPlayerData.defaultCamDistance	= PetInteractiveController.GetPlayerCamDistance();
 			GameData.SavePlayerData();
 		}
 	}

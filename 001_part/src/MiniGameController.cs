@@ -419,6 +419,10 @@ public class MiniGameController : MonoBehaviour
     {
         GameObject currentGameBtn = miniGameDetector.getCurrentGameBtn();
 		GameEffViewController.ClickedBeatBtn(colorType);
+		if (OnClickedBeatBtn != null)
+		{
+			OnClickedBeatBtn(colorType);
+		}
         
 		if (currentGameBtn == null)
         {

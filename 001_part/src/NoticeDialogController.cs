@@ -134,6 +134,8 @@ public class NoticeDialogController : MonoBehaviour {
 		if(b)
 		{
 			MainSceneController.InPopUpDialog();
+			if(OnOpenNoticeDialog != null)
+				OnOpenNoticeDialog();
 		}
 		else
 		{

@@ -147,13 +147,22 @@ public class PetInteractiveController : MonoBehaviour
 		to.reset();
 		to.setDistance( distance );
 	}
+	
+	/// <summary>
+	/// The player's own distance, for the save on pause and quit: the kept one while an item
+	/// animation has the camera, else the current one.
+	/// </summary>
+	public static float GetPlayerCamDistance()
+	{
+		return _Instance._isCamMoved ? _Instance._savedCamDistance : _Instance.getTouchOrbit().distance;
+	}
 	#endregion
 	
 	/// <summary>
 	/// The scene fields are used when set; otherwise the pet and the main camera's orbit are found
 	/// (the pet is rebuilt when it grows, so a lost reference is looked up again).
 	/// </summary>
-	private PetBehaviourController getPet()
+	public PetBehaviourController getPet()
 	{
 		if ( petBehaviourController == null )
 		{

@@ -106,7 +106,7 @@ public class PlayController : MonoBehaviour {
                 if ( !GameController.CanSpend( CurrencyType.BasicCoin, GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Coins ) ) ) {
                     CurrencyViewController.OpenNotEnoughCoinsDialog( GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Coins ) );
                 } else if ( !GameController.CanSpend( CurrencyType.PremiumCoin, GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.PremiumCoins ) ) ) {
-                    CurrencyViewController.OpenNotEnoughCoinsDialog( GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.PremiumCoins ) );
+                    CurrencyViewController.OpenNotEnoughPCoinsDialog();
                 } else if ( !GameController.CanSpendEnergy(  GameData.GenericItemDatas[ id ].getRequestPrice( RequestType.Energy )   ) ) {
 
                     // Offers 100 energy for 10 premium coins and also shows the refill tip.
@@ -119,6 +119,10 @@ public class PlayController : MonoBehaviour {
 
             if ( hasFinishedTask ) {
                 BubbleController.FinishedTask( BubbleType.Play );
+
+                if ( OnFinishPlayTask != null ) {
+                    OnFinishPlayTask( itemType );
+                }
 
                 _Instance.petBehaviourController.playGameModeAnimation( itemType, itemIndex ); 
                 // Passes false so the page closes without returning to the main menu while the

@@ -68,8 +68,12 @@ public class QuestSystem : MonoBehaviour
 
     public static void Init()
     {
-        // Rewrites the save only when an existing save loaded; a fresh or failed load is left
-        // unsaved until progress changes.
+        // Each load of the main scene starts again from empty lists (SetAllQuests fills without
+        // clearing).
+        Reset();
+
+        // Rewrites the save unless the saved file was unreadable; that one is left as it was
+        // until progress changes.
         if (Load())
         {
             Save();

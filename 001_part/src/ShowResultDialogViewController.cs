@@ -46,11 +46,11 @@ public class ShowResultDialogViewController : MonoBehaviour {
     private bool _inDialog = false;
     public bool inDialog{get{return _inDialog;}}
 	
-	public void showInstantFinishPage()
+	public void showInstantFinishPage(string compRegion, string compIndex)
 	{
         _inDialog = true;
-		_currentCompRegion = MiniGameController.CurrentCompRegion;
-		_currentCompIndex = MiniGameController.CurrentCompIndex;
+		_currentCompRegion = compRegion;
+		_currentCompIndex = compIndex;
 		_currentCompFullName = GameData.GetRankFullName(_currentCompRegion, _currentCompIndex);		
 		titleText.text = GameData.MiniGameDatas[_currentCompFullName].name;
 		instantFinishText.text = GameData.MiniGameDatas[_currentCompFullName].instantFinishPrice.ToString();
@@ -119,7 +119,10 @@ public class ShowResultDialogViewController : MonoBehaviour {
 	
 	void Update()
 	{
-		
+		if(_inDialog)
+		{
+			updateTimer();
+		}
 	}
 	
 	public void clickedRankBtn(ShowResultBtnType srbt)

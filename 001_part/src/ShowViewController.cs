@@ -261,7 +261,7 @@ public class ShowViewController : MonoBehaviour {
             return;
         }
 
-        showResultDialogViewController.showInstantFinishPage();
+        showResultDialogViewController.showInstantFinishPage(_currentCompRegion, _currentCompIndex);
     }
 
     /// <summary>

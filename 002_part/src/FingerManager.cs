@@ -66,12 +66,14 @@ public class FingerManager : MonoBehaviour
 	
 	private void registerListeners()
 	{
-		
+		LoadScene.TransitionStart += transitionStart;
+		LoadScene.TransitionComplete += transitionComplete;
 	}
 	
 	private void removeListeners()
 	{
-		
+		LoadScene.TransitionStart -= transitionStart;
+		LoadScene.TransitionComplete -= transitionComplete;
 	}
 
 	public void passSysRef(FingerManagerSystem fms, int p)

@@ -1,7 +1,7 @@
 // Stands in for the Muneris SDK: banner ads, takeovers, the offer wall, messages (credits),
 // more apps, actions and in-app purchase. No network and nothing is shown:
 // - banners and takeovers fail to load (the listener is told so); HasOffers() is false and the
-//   offer wall does not load;
+//   offer wall does not load unless a test has put credits in PendingMessages, which it then pays;
 // - CheckMessages hands over only the messages a test has put in PendingMessages;
 // - RequestPurchase answers unpaid (IapFailed) unless a test has set PurchasePays;
 // - every call is recorded in Calls, e.g. "CompleteAction(4)".
@@ -100,8 +100,18 @@ public static class Muneris
     public static void ShowOffers(OfferListener listener)
     {
         Calls.Add("ShowOffers()");
-        if (listener != null)
+        if (listener == null)
+            return;
+        if (PendingMessages.Count == 0)
+        {
             listener.DidFailedToLoadTakeover();
+            return;
+        }
+        // Credits a test has handed over are paid as if the player completed offers on the wall.
+        listener.DidFinishedLoadingTakeover();
+        Message[] credits = PendingMessages.ToArray();
+        PendingMessages.Clear();
+        listener.OnMessagesReceived(credits);
     }
 
     public static void ShowMoreApps()

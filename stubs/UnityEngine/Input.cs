@@ -36,7 +36,8 @@ namespace UnityEngine
 
 	public class TouchScreenKeyboard
 	{
-		// What the person types; a test sets it, and the next opened keyboard gives it back done.
+		// What the person types; a test sets it: the next opened keyboard shows it, and the person
+		// presses Done a frame later (active false, done true), as on a device.
 		public static string typed;
 		public string text;
 		public bool active = true;
@@ -45,8 +46,8 @@ namespace UnityEngine
 		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type)
 		{
-			var k = new TouchScreenKeyboard { text = typed ?? text, done = typed != null };
-			if (k.done) k.active = false;
+			var k = new TouchScreenKeyboard { text = typed ?? text };
+			if (typed != null) Engine.Schedule(Time.time + Engine.FrameTime, () => { k.done = true; k.active = false; });
 			return k;
 		}
 	}

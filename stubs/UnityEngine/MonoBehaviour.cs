@@ -71,7 +71,8 @@ namespace UnityEngine
 		{
 			MethodInfo m = Find(GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started"); return null; }
-			var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+			// A method that is not a coroutine has run by now, as in Unity, and gives no coroutine.
+			if (!(m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) is IEnumerator routine)) return null;
 			return Start(routine, methodName);
 		}
 
@@ -79,8 +80,10 @@ namespace UnityEngine
 		{
 			var co = new Coroutine { methodName = methodName, startFrame = Time.frameCount };
 			co.stack.Push(routine);
-			coroutines.Add(co);
+			// As in Unity, the first run (up to the first yield) comes before the coroutine is listed,
+			// so a StopCoroutine by its own name there stops only earlier ones.
 			Engine.Advance(this, co);
+			if (!co.done) coroutines.Add(co);
 			return co;
 		}
 

@@ -91,7 +91,11 @@ namespace UnityEngine
 				if (type == typeof(GameObject)) found.Add(go);
 				else found.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
 			}
-			return found.ToArray();
+			// As in Unity, the array is of the type asked for, so "as T[]" works.
+			if (!typeof(Object).IsAssignableFrom(type)) return found.ToArray();
+			var typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 	}
 

@@ -1,0 +1,211 @@
+using UnityEngine;
+using Xunit;
+
+public class MainSceneTests
+{
+	// A HUD button pressed as a touch would (GameViewBtn.TouchEndAction).
+	static void Press(MainScene s, GameViewBtnType t)
+	{
+		var b = Host.Add<GameViewBtn>("btn_" + t);
+		b.gameViewController = s.view;
+		b.gameViewBtnType = t;
+		b.TouchEndAction(null);
+	}
+
+	static bool PetIdle() { return Engine.RunUntil(() => PetInteractiveController.GetCurrentPetGameMode() == PetGameModeState.Idle, 600); }
+
+	[Fact]
+	public void EnteringBuildsThePetFillsTheHudRestoresTheCameraAndTheMenuComesWhenThePetFacesTheCamera()
+	{
+		MainScene s = MainScene.Build(null, x => GameData.CurrentPlayerData.defaultCamDistance = 12f);
+		Assert.Equal("Pet_small", s.petSize.genedPet.name.Replace("(Clone)", ""));
+		Assert.Equal(GameData.CurrentPlayerData.coins.ToString(), s.view.coinsText.text);
+		Assert.Equal(GameData.CurrentPlayerData.premiumCoins.ToString(), s.view.pcoinsText.text);
+		Assert.Equal(GameData.CurrentPlayerData.energy.ToString(), s.view.energyText.text);
+		Assert.StartsWith("Lv" + GameData.CurrentPlayerData.playerLv, s.view.playerLvText.text);
+		Assert.Equal(((int)GameData.CurrentPetData.food).ToString(), s.view.hungryText.text);
+		Assert.Same(AudioController.GetAudioController().BGMs[BGM.MainBGM], AudioController.GetBGMAudioSource().clip);
+		Assert.True(AudioController.GetBGMAudioSource().isPlaying);
+		Assert.Equal(12f, s.orbit.distance);
+		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
+		Assert.Equal(PetState.PlayerGameMode, s.pet.currentPetState);
+
+		Assert.True(PetIdle());
+		Assert.True(s.pet.isAtZeroAlready);
+		Assert.Equal(0f, s.pet.transform.localPosition.x);
+		Assert.Equal(GameViewMode.MainMenuDisplay, GameViewController.GetCurrentState());
+	}
+
+	[Fact]
+	public void LeavingGameModeFreesThePetWhichWandersAndFollowsATapAndTheMenuButtonCallsItBack()
+	{
+		TouchTarget floor = null;
+		MainScene s = MainScene.Build(null, x => { floor = Host.Child(x.root, "floor", typeof(TouchTarget)).GetComponent<TouchTarget>(); floor.pointerObj = new GameObject("pointer"); });
+		Press(s, GameViewBtnType.LeaveGameMode);
+		Assert.Equal(GameState.InOwnBehaviourMode, MainSceneController.CurrentGameState);
+		Assert.Equal(PetState.OwnBehaviourMode, s.pet.currentPetState);
+		Assert.Equal(PetGameModeState.None, s.pet.currentPetGameModeState);
+		Assert.Equal(GameViewMode.CallMainMenuBtn, GameViewController.GetCurrentState());
+
+		// Free behaviour: it idles, naps, walks and runs to random points of its room.
+		var behaviours = new System.Collections.Generic.HashSet<PetBehaviour>();
+		var spots = new System.Collections.Generic.HashSet<Vector3>();
+		for (int i = 0; i < 9000 && (behaviours.Count < 4 || i < 300); i++)
+		{
+			Engine.Step();
+			behaviours.Add(s.pet.currentPetBehaviour);
+			Vector3 p = s.pet.transform.position;
+			Assert.InRange(p.x, -2f, 2f);
+			Assert.InRange(p.z, -2f, 1f);
+			spots.Add(p);
+		}
+		Assert.Superset(new System.Collections.Generic.HashSet<PetBehaviour> { PetBehaviour.Idle, PetBehaviour.Sleep, PetBehaviour.Walk, PetBehaviour.Run }, behaviours);
+		Assert.True(spots.Count > 3, spots.Count + " " + Time.time);
+
+		floor.SendMessage("FingerEnd", new FingerTouch(new Vector3(1.5f, 0, -1.5f), Vector2.zero));
+		Assert.Equal(PetOwnBehaviourState.MoveToTarget, s.pet.currentPetOwnBehaviourState);
+		for (int i = 0; i < 60; i++) { System.Console.WriteLine("DBG " + s.pet.transform.position + " " + s.pet.agent.destination + " " + s.pet.currentPetBehaviour+ " " + s.pet.currentPetOwnBehaviourState); Engine.Step(); }
+		Assert.True(Engine.RunUntil(() => s.pet.transform.position == new Vector3(1.5f, 0, -1.5f), 300));
+
+		Press(s, GameViewBtnType.Feed);   // no pages while the pet roams
+		Assert.Equal(GameState.InOwnBehaviourMode, MainSceneController.CurrentGameState);
+		var menu = Host.Add<DisplayMenuBtn>("menu");
+		menu.pic = s.interactive;
+		menu.SendMessage("FingerBegin", (FingerTouch)null);
+		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
+		Assert.Equal(PetState.PlayerGameMode, s.pet.currentPetState);
+		Assert.True(PetIdle());
+		Assert.Equal(new Vector3(0, 0, 1), new Vector3(s.pet.transform.localPosition.x, 0, s.pet.transform.localPosition.z));
+		Assert.Equal(GameViewMode.MainMenuDisplay, GameViewController.GetCurrentState());
+	}
+
+	[Fact]
+	public void ZoomButtonsStepTheCameraWithinItsLimitsOnlyInGameMode()
+	{
+		MainScene s = MainScene.Build(null, x => GameData.CurrentPlayerData.defaultCamDistance = 10f);
+		Press(s, GameViewBtnType.ZoomIn);
+		Assert.Equal(10f - s.interactive.camDistanceStep, s.orbit.distance);
+		for (int i = 0; i < 10; i++) Press(s, GameViewBtnType.ZoomOut);
+		Assert.Equal(PetInteractiveController.camDistanceMax, s.orbit.distance);
+		Press(s, GameViewBtnType.LeaveGameMode);
+		Press(s, GameViewBtnType.ZoomIn);
+		Assert.Equal(PetInteractiveController.camDistanceMax, s.orbit.distance);
+	}
+
+	[Fact]
+	public void FillEnergyGivesANoticeWhenFullElseAConfirmThatRefillsForTenPaws()
+	{
+		MainScene s = MainScene.Build();
+		GameData.CurrentPlayerData.energy = 100;
+		Press(s, GameViewBtnType.FillEnergy);
+		Assert.True(DialogController.IsDialogOpened("NoticeDialog"));
+		s.notice.clickedBtn(NoticeDialogBtnType.CloseDialog);
+		Engine.RunSeconds(2.5f);
+
+		GameData.CurrentPlayerData.energy = 40;
+		CurrencyController.PlayerOwnedCurrency[CurrencyType.PremiumCoin] = GameData.CurrentPlayerData.premiumCoins = 25;
+		Press(s, GameViewBtnType.FillEnergy);
+		Assert.True(DialogController.IsDialogOpened("Sys2Dialog"));
+		Assert.Equal("100", s.confirm.sys2ObjectText.text);
+		Assert.Equal("10", s.confirm.sys2SubjectText.text);
+		var ok = Host.Add<ConfirmDialgoBtn>("ok");
+		ok.confirmDialogController = s.confirm;
+		ok.isConfirm = true;
+		ok.TouchEndAction(null);
+		Engine.RunSeconds(2.5f);
+		Assert.Equal(100, GameData.CurrentPlayerData.energy);
+		Assert.Equal(15, CurrencyController.PlayerOwnedCurrency[CurrencyType.PremiumCoin]);
+	}
+
+	[Fact]
+	public void PettingWaitsForAStrokeThenGoesBackToTheMenuAndProfileWaitsForAnIdlePet()
+	{
+		MainScene s = MainScene.Build();
+		Press(s, GameViewBtnType.LeaveGameMode);
+		s.pet.transform.localEulerAngles = new Vector3(0, 90, 0);
+		Press(s, GameViewBtnType.SwitchMenu);
+		Engine.Step();
+		Press(s, GameViewBtnType.Profile);   // the pet is still turning back to the camera
+		Assert.Equal(PetGameModeState.Run, PetInteractiveController.GetCurrentPetGameMode());
+		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
+		Assert.True(PetIdle());
+
+		Press(s, GameViewBtnType.Petting);
+		Assert.Equal(GameState.InPettingMode, MainSceneController.CurrentGameState);
+		Assert.Equal(PetGameModeState.Petting, s.pet.currentPetGameModeState);
+		Engine.RunSeconds(4.2f);
+		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
+		Assert.True(PetIdle());
+	}
+
+	[Fact]
+	public void AnItemAnimationFramesThePetEndsWithItsRewardAndGivesThePlayersCameraBackAlsoToAPauseSave()
+	{
+		MainScene s = MainScene.Build(null, x => GameData.CurrentPlayerData.defaultCamDistance = 13f);
+		Assert.True(PetIdle());
+		var ended = new System.Collections.Generic.List<string>();
+		AnimationController.Animation_End += ended.Add;
+		int exp = GameData.CurrentPlayerData.playerExp;
+		GenericItemData food = GameData.GenericItemDatas["Food_0"];
+
+		s.pet.playGameModeAnimation("Food", "0");
+		Assert.Equal(Mathf.Clamp(food.camDistance, PetInteractiveController.camDistanceMin, PetInteractiveController.camDistanceMax), s.orbit.distance);
+		Engine.Pause(true);
+		Assert.Equal(13f, GameData.CurrentPlayerData.defaultCamDistance);
+
+		Assert.True(Engine.RunUntil(() => ended.Contains("happy0"), 300));
+		AnimationController.Animation_End -= ended.Add;
+		Assert.Equal(new[] { GameData.ShopAnimationDatas["Food_0"], "happy0" }, ended.FindAll(n => n != "idle0"));
+		Assert.Equal(exp + food.getExpAmount(ExpType.ShopExp), GameData.CurrentPlayerData.playerExp);
+		Assert.Equal(13f, s.orbit.distance);
+		Assert.Equal(PetGameModeState.Idle, s.pet.currentPetGameModeState);
+
+		s.orbit.setDistance(7f);
+		Engine.Quit();
+		Assert.Equal(7f, GameData.CurrentPlayerData.defaultCamDistance);
+		Assert.Equal(7f, XMLSerializer.DeserializeObject<PlayerData>(GameData.DocumentDirectory() + "playerData.xml", true, true).defaultCamDistance);
+	}
+
+	[Fact]
+	public void LevelUpsOpenTheirNoticesAndABeautyLevelThatGrowsTheCatRebuildsALivingPet()
+	{
+		MainScene s = MainScene.Build(null, x => { PlayerPrefs.SetInt("firstGame", 1); GameData.CurrentPetData.age = GameController.midCatAge + 1; GameData.CurrentPetData.beautyLv = 1; });
+		Assert.True(PetIdle());
+		GameController.SetShopExp(GameData.ShopLevelUpDatas[GameData.CurrentPlayerData.playerLv + 1].levelUpExpNeed);
+		Assert.True(DialogController.IsDialogOpened("ShopLevelUpDialog"));
+		Assert.Equal(GameData.CurrentPlayerData.playerLv.ToString(), s.notice.shopLvText.text);
+
+		GameController.SetBeautyExp(GameData.BeautyLevelUpDatas[2].levelUpExpNeed);   // still small
+		Assert.True(DialogController.IsDialogOpened("BeautyLevelUpDialog"));
+		Assert.False(DialogController.IsDialogOpened("NoticeDialog2"));
+		Assert.Equal("Pet_small", s.petSize.genedPet.name.Replace("(Clone)", ""));
+
+		GameController.SetBeautyExp(GameData.BeautyLevelUpDatas[GameController.midCatRequestLv].levelUpExpNeed);
+		Assert.True(DialogController.IsDialogOpened("NoticeDialog2"));
+		Assert.Equal("Your cat grew!", s.notice.desc2Text.text);
+		Engine.Step();
+		Assert.Equal("Pet_mid", s.petSize.genedPet.name.Replace("(Clone)", ""));
+		Assert.Single(s.pet.GetComponentsInChildren<PetInfo>());
+		// The rebuilt pet keeps its game mode and goes on living: an item animation still plays.
+		Assert.Equal(PetState.PlayerGameMode, s.pet.currentPetState);
+		s.pet.playGameModeAnimation("Food", "0");
+		Assert.True(Engine.RunUntil(() => AnimationController.GetCurrentPlayingAniation() == "happy0", 300));
+	}
+
+	[Fact]
+	public void ThePetIsDressedFromItsSavedItemsOrTheStarterOutfit()
+	{
+		MainScene s = MainScene.Build(null, x => { PlayerPrefs.SetInt("firstGame", 1); GameData.CurrentPetData.hats = "Hats_1"; GameData.CurrentPetData.tails = "Tails_1"; });
+		PetInfo info = s.petSize.genedPet.GetComponent<PetInfo>();
+		Assert.Equal("Hats_1", info.headAsset.GetComponentInChildren<PetAssetController>().name.Replace("(Clone)", ""));
+		Assert.Equal("Tails_1", info.tailAsset.GetComponentInChildren<PetAssetController>().name.Replace("(Clone)", ""));
+		s.petSize.changePetItem("Hats", "12");
+		Engine.Step();
+		Assert.Equal("Hats_12", Assert.Single(info.headAsset.GetComponentsInChildren<PetAssetController>()).name.Replace("(Clone)", ""));
+
+		PlayerPrefs.SetInt("firstGame", 0);
+		s.petSize.changePet();
+		info = s.petSize.genedPet.GetComponent<PetInfo>();
+		Assert.Equal("Tails_4", info.tailAsset.GetComponentInChildren<PetAssetController>().name.Replace("(Clone)", ""));
+	}
+}
