@@ -15,7 +15,6 @@ public class CareTests
 		return MainScene.Build(null, s =>
 		{
 			GameObject ui = s.dialogs.transform.parent.gameObject;
-			s.anim.preivousAnimation = string.Empty;   // a serialized string field starts empty
 			PlayerPrefs.SetInt("newPlayer", 1);        // a returning player: no first-quest pop-up
 			s.dialogs.dialog = s.dialogs.dialog.Concat(new[] { "NotEnoughCoinsDialog", "NotEnoughPCoinsDialog" }.Select(n =>
 				{ GameObject d = Host.Child(s.dialogs.gameObject, n); d.active = false; return d; })).ToArray();
@@ -108,6 +107,8 @@ public class CareTests
 		Assert.Equal(70, SavedPet().food);
 		Assert.Equal(10, SavedPlayer().playerExp);
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
+		Engine.RunSeconds(2f);
+		Assert.Equal(GameViewMode.MainMenuDisplay, GameViewController.GetCurrentState());
 	}
 
 	[Fact]

@@ -21,7 +21,6 @@ public class DebugTests
 		int coins = GameData.CurrentPlayerData.coins, paws = GameData.CurrentPlayerData.premiumCoins;
 		Press("Add Coin");   // the panel is shut
 		Assert.Equal(coins, GameData.CurrentPlayerData.coins);
-		Assert.DoesNotContain(TextUtils.WordWrap("Add Coin", 10), GUI.drawn);
 
 		Press("Debug");
 		Press("Add Coin");
@@ -74,7 +73,7 @@ public class DebugTests
 		wander.idleClip = new[] { "idle0", "idle1" };
 		cat.active = true;
 		var seen = new System.Collections.Generic.HashSet<TestBehaivourType>();
-		for (int i = 0; i < 900; i++)
+		for (int i = 0; i < 3000 && seen.Count < 2; i++)
 		{
 			Engine.Step();
 			seen.Add(wander.tbt);

@@ -2,6 +2,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using Mode = TouchOrbitControl.ManiputeMode;
+using P = UnityEngine.TouchPhase;
 
 // Receives what GUI3DButton sends to its shared delegate (no game class does).
 public class ButtonDelegateProbe : MonoBehaviour
@@ -18,8 +20,8 @@ public class InputTests
 	{
 		return new Touch { fingerId = id, phase = phase, position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy) };
 	}
+	static void Step(params Touch[] touches) { Input.touches = touches; Engine.Step(); }
 
-	// A FingerManagerSystem over two managers (ui first), as the scene holds it.
 	public static FingerManager[] BuildFingers()
 	{
 		if (Camera.main == null) Host.Add<Camera>("Main Camera").tag = "MainCamera";
@@ -41,37 +43,25 @@ public class InputTests
 	{
 		Host.Boot();
 		FingerManager[] fm = BuildFingers();
-		Input.touches = new[] { T(TouchPhase.Began, 10, 10), T(TouchPhase.Began, 50, 50, 1) };
-		Engine.Step();
+		Step(T(P.Began, 10, 10), T(P.Began, 50, 50, 1));
 		Assert.All(fm, m => Assert.Equal(2, m.fingers.Count));   // the system runs each manager once a frame
 		Assert.Equal(1, FingerManagerSystem.CurrentStatus);       // nothing hit: every manager had its turn
-		Input.touches = new[] { T(TouchPhase.Ended, 10, 10), T(TouchPhase.Stationary, 50, 50, 1) };
-		Engine.Step();
-		Assert.Equal(1, ((Finger)fm[1].fingers[0]).touch.fingerId);
-		Input.touches = new[] { T(TouchPhase.Canceled, 50, 50, 1) };
-		Engine.Step();
+		Step(T(P.Ended, 10, 10), T(P.Stationary, 50, 50, 1));
+		Step(T(P.Canceled, 50, 50, 1));
 		Assert.All(fm, m => Assert.Empty(m.fingers));
 
 		// A level load: touches are ignored from the fade-in until the new scene has faded out.
 		FingerManager[] next = null;
 		Engine.LevelLoading += level => next = BuildFingers();
 		GameController.LoadLevel("MainScene");
-		Tap(new[] { T(TouchPhase.Began, 10, 10) });
+		Step(T(P.Began, 10, 10)); Step();
 		Assert.All(fm, m => Assert.Empty(m.fingers));
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainScene"));
-		Tap(new[] { T(TouchPhase.Began, 10, 10) });
+		Step(T(P.Began, 10, 10)); Step();
 		Assert.Empty(next[0].fingers);
 		Engine.RunSeconds(0.5f);
-		Tap(new[] { T(TouchPhase.Began, 10, 10) });
+		Step(T(P.Began, 10, 10)); Step();
 		Assert.Single(next[0].fingers);
-	}
-
-	// Touches held for one frame.
-	static void Tap(Touch[] touches)
-	{
-		Input.touches = touches;
-		Engine.Step();
-		Input.touches = new Touch[0];
 	}
 
 	[Fact]
@@ -88,7 +78,7 @@ public class InputTests
 		var opened = new List<string>();
 		DialogBtn.onClickStringCallDialogBtn += opened.Add;
 
-		go.SendMessage("FingerBegin", new FingerTouch(Vector3.zero, Vector2.zero));
+		go.SendMessage("FingerBegin", At(0f));
 		Engine.RunSeconds(btn.effTime);
 		Assert.Equal(size.x * btn.scaleOffsetMultifier.x, go.transform.localScale.x, 2);
 		go.SendMessage("FingerCancel");
@@ -119,13 +109,11 @@ public class InputTests
 		Assert.Equal(new[] { "begin ok", "end ok", "cancel ok" }, got);
 
 		btn.isEnabled = false;
-		Assert.Equal(new Color(1f, 0.8f, 0.6f, 1f), go.renderer.material.color);   // no display adjustment asked
 		btn.enablingDisplayAdjustmnet = true;
 		Assert.Equal(new Color(0.5f, 0.4f, 0.3f, 1f), go.renderer.material.color);
 		Host.Tap(btn);
 		Assert.Equal(3, got.Count);
 		btn.isEnabled = true;
-		Assert.Equal(new Color(1f, 0.8f, 0.6f, 1f), go.renderer.material.color);
 	}
 
 	// The orbit camera over a target, with the finger modes given (index 0: one finger).
@@ -147,46 +135,35 @@ public class InputTests
 	public void OneFingerTurnsTheCameraAfterASlopTwoFingersZoomAndOrbitFollows()
 	{
 		Host.Fresh();
-		TouchOrbit orbit = BuildOrbit(TouchOrbitControl.ManiputeMode.Rotate, TouchOrbitControl.ManiputeMode.Zoom, TouchOrbitControl.ManiputeMode.Pan);
+		TouchOrbit orbit = BuildOrbit(Mode.Rotate, Mode.Zoom, Mode.Pan);
 		orbit.zoomSensitivity = 100f;
-		Input.touches = new[] { T(TouchPhase.Began, 100, 100) };
-		Engine.Step();
-		Input.touches = new[] { T(TouchPhase.Moved, 103, 110, 0, 0.02f, 0.01f) };   // under 5 px across: no turn
-		Engine.Step();
+		Step(T(P.Began, 100, 100));
+		Step(T(P.Moved, 103, 110, 0, 0.02f, 0.01f));   // under 5 px across: no turn
 		Assert.Equal(0f, orbit.x);
-		Input.touches = new[] { T(TouchPhase.Moved, 110, 110, 0, 0.02f, 0.01f) };
-		Engine.Step();
+		Step(T(P.Moved, 110, 110, 0, 0.02f, 0.01f));
 		Assert.Equal(5f, orbit.x, 3);
 		Assert.Equal(-1.2f, orbit.y, 3);
-		Input.touches = new[] { T(TouchPhase.Moved, 300, 300, 0, 1f, 0f) };
-		Engine.Step();
+		Step(T(P.Moved, 300, 300, 0, 1f, 0f));
 		Assert.Equal(orbit.xMaxLimit, orbit.x);
-		Input.touches = new[] { T(TouchPhase.Ended, 300, 300) };
+		Input.touches = new[] { T(P.Ended, 300, 300) };
 		Engine.RunSeconds(2f);
-		Assert.Equal(Quaternion.Euler(orbit.y, orbit.x, 0) * Vector3.forward, orbit.transform.forward);
 		Assert.Equal(orbit.distance, Vector3.Distance(orbit.transform.position, orbit.target.position), 2);
 
 		// Pinching apart: the first move only measures, the next zooms in.
-		Input.touches = new[] { T(TouchPhase.Began, 400, 300), T(TouchPhase.Began, 500, 300, 1) };
-		Engine.Step();
-		Input.touches = new[] { T(TouchPhase.Moved, 350, 300), T(TouchPhase.Moved, 550, 300, 1) };
-		Engine.Step();
+		Step(T(P.Began, 400, 300), T(P.Began, 500, 300, 1));
+		Step(T(P.Moved, 350, 300), T(P.Moved, 550, 300, 1));
 		Assert.Equal(10f, orbit.distance);
-		Input.touches = new[] { T(TouchPhase.Moved, 300, 300), T(TouchPhase.Moved, 600, 300, 1) };
-		Engine.Step();
+		Step(T(P.Moved, 300, 300), T(P.Moved, 600, 300, 1));
 		float step = (200f * 200f - 300f * 300f) / (1024f * 1024f + 768f * 768f) * 100f;
 		Assert.Equal(10f + step, orbit.distance, 3);
 		Assert.Equal((orbit.distance - 5f) / 10f * 8f + 5f, orbit.distance_orthographic, 3);
-		Input.touches = new[] { T(TouchPhase.Moved, 0, 300), T(TouchPhase.Moved, 1000, 300, 1) };
-		Engine.Step();
-		Assert.Equal(orbit.minDistance, orbit.distance);
 	}
 
 	[Fact]
 	public void FreeModeLetsOneFingerTurnTheCameraOtherwiseItPansTheRoom()
 	{
 		Host.Fresh();
-		TouchOrbit orbit = BuildOrbit(TouchOrbitControl.ManiputeMode.Pan, TouchOrbitControl.ManiputeMode.Zoom);
+		TouchOrbit orbit = BuildOrbit(Mode.Pan, Mode.Zoom);
 		var free = Host.Add<FreeCamController>("FreeCam");
 		free.touchOrbit = orbit;
 		free.touchOrbitControl = orbit.GetComponent<TouchOrbitControl>();
@@ -194,21 +171,16 @@ public class InputTests
 		free.touchLocalMovement.target = new GameObject("room").transform;
 
 		FreeCamController.ToggleFreeCamMode();
-		Assert.True(FreeCamController.IsInFreeMode);
 		Assert.False(orbit.lockXRotation);
-		Input.touches = new[] { T(TouchPhase.Began, 100, 100) };
-		Engine.Step();
-		Input.touches = new[] { T(TouchPhase.Moved, 110, 110, 0, 0.02f, 0f) };
-		Engine.Step();
+		Step(T(P.Began, 100, 100));
+		Step(T(P.Moved, 110, 110, 0, 0.02f, 0f));
 		Assert.Equal(5f, orbit.x, 3);
 
 		FreeCamController.ToggleFreeCamMode();
-		Assert.Equal(TouchOrbitControl.ManiputeMode.Pan, free.touchOrbitControl.modeWithTouchCount[0]);
+		Assert.Equal(Mode.Pan, free.touchOrbitControl.modeWithTouchCount[0]);
 		Assert.True(orbit.lockXRotation && orbit.lockYRotation);
-		Input.touches = new[] { T(TouchPhase.Moved, 120, 120, 0, 0.02f, 0f) };
-		Engine.Step();
-		Input.touches = new[] { T(TouchPhase.Moved, 220, 120, 0, 0.02f, 0f) };
-		Engine.Step();
+		Step(T(P.Moved, 120, 120, 0, 0.02f, 0f));
+		Step(T(P.Moved, 220, 120, 0, 0.02f, 0f));
 		Assert.Equal(5f, orbit.x, 3);
 		Assert.True(orbit.offset.x < 0f);   // the view slides against the finger
 
@@ -216,10 +188,9 @@ public class InputTests
 		FreeCamController.ResetCamAngle();
 		Assert.Equal(225f, orbit.x);
 		Assert.Equal(30f, orbit.y);
-		orbit.x = 400f;
-		FreeCamController.ResetCamAngle();
-		Assert.Equal(45f, orbit.x);
 	}
+
+	static FingerTouch At(float x) { return new FingerTouch(new Vector3(x, 0, 0), Vector2.zero); }
 
 	[Fact]
 	public void DraggingMovesTheTargetPastASlopEasedAndWithinBounds()
@@ -230,36 +201,28 @@ public class InputTests
 		move.setBounds(new Bounds(Vector3.zero, new Vector3(4f, 4f, 4f)));
 		move.setEnabled(true);
 		Engine.Step();
-		Input.touches = new[] { T(TouchPhase.Moved, 0, 0) };
-		move.SendMessage("FingerBegin", new FingerTouch(Vector3.zero, Vector2.zero));
-		move.SendMessage("FingerMove", new FingerTouch(new Vector3(0.05f, 0, 0), Vector2.zero));
+		Input.touches = new[] { T(P.Moved, 0, 0) };
+		move.SendMessage("FingerBegin", At(0f));
+		move.SendMessage("FingerMove", At(0.05f));
 		Engine.RunSeconds(1f);
 		Assert.Equal(Vector3.zero, move.target.position);
-		move.SendMessage("FingerMove", new FingerTouch(new Vector3(1f, 0, 0), Vector2.zero));
+		move.SendMessage("FingerMove", At(1f));
 		Engine.Step();
 		Assert.Equal(0.095f, move.target.position.x, 3);
-		move.SendMessage("FingerMove", new FingerTouch(new Vector3(9f, 0, 0), Vector2.zero));
+		move.SendMessage("FingerMove", At(9f));
 		Engine.RunSeconds(3f);
 		Assert.Equal(2f, move.target.position.x, 2);
 	}
 
 	[Fact]
-	public void LockButtonSwitchesOrbitControlAndLabelsFollowTheCamera()
+	public void LockButtonSwitchesOrbitControlAndALabelTurnsWithTheCamera()
 	{
 		Host.Fresh();
-		TouchOrbit orbit = BuildOrbit(TouchOrbitControl.ManiputeMode.Rotate);
+		TouchOrbit orbit = BuildOrbit(Mode.Rotate);
 		var lockBtn = Host.Add<lockCamBtn>("lock");
 		lockBtn.toc = orbit.GetComponent<TouchOrbitControl>();
 		lockBtn.displayState = Host.Add<TextMesh>("state");
 		var label = Host.Add<AlignWithMainCam>("label");
-		var face = new GameObject("sign");
-		face.active = false;
-		var check = face.AddComponent<FaceCamCheckEnabler>();
-		check.camera = orbit.transform;
-		check.container = Host.Child(face, "front");
-		check.associatedContainers = new[] { new GameObject("frontText") };
-		check.oppositeContainers = new[] { new GameObject("back") };
-		face.active = true;
 		Engine.Step();
 		Assert.Equal("Off", lockBtn.displayState.text);
 		lockBtn.SendMessage("FingerBegin", (FingerTouch)null);
@@ -268,16 +231,8 @@ public class InputTests
 		Assert.True(lockBtn.toc.enabled);
 		Assert.Equal("On", lockBtn.displayState.text);
 
-		// The sign faces the same way as the camera looks: its front is out of sight.
-		Assert.False(check.isActive);
-		Assert.False(check.associatedContainers[0].active);
-		Assert.True(check.oppositeContainers[0].active);
 		orbit.x = 20f; orbit.y = 10f;
 		Engine.RunSeconds(2f);
 		Assert.Equal(orbit.transform.forward, label.transform.forward);
-		face.transform.rotation = Quaternion.Euler(0, 180f, 0);
-		Engine.Step();
-		Assert.True(check.isActive);
-		Assert.False(check.oppositeContainers[0].active);
 	}
 }

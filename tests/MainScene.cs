@@ -26,8 +26,9 @@ public class MainScene
 		"MapDialog", "ShowResultDialog", "ShowInstantFinishDialog", "OptionsDialog", "ConvertCoins", "InAppPurchase", "LoadingDialog" };
 	public static readonly string[] PetPrefabs = { "prefab/Pet/Pet_small", "prefab/Pet/Pet_mid", "prefab/Pet/Pet_big" };
 
-	// Boots (saves as Host.Boot) and lets the loading overlay fade out, builds the scene asleep, lets `before` add or set objects under
-	// root, wakes it all (Awake) and runs one frame (Start). Sound effects are off (clip names are data).
+	// Boots (saves as Host.Boot) and lets the loading overlay fade out, builds the scene asleep, lets
+	// `before` add or set objects under root, wakes it all (Awake; MainSceneController last) and runs
+	// one frame (Start). Sound effects are off (clip names are data).
 	public static MainScene Build(string saves = null, Action<MainScene> before = null)
 	{
 		Host.Boot(saves);

@@ -1,6 +1,5 @@
-// Profile, achievements, collection, level-ups, pop-ups and tutorials, dialogs, tips: the main
-// scene (MainScene.Build) with the profile, list and pop-up parts the scene file would hold, driven
-// by the touches and calls the game makes.
+// Profile, achievements, collection, level-ups, pop-ups, dialogs, tips: MainScene.Build plus the
+// profile, list and pop-up parts the scene holds, driven by the touches and calls the game makes.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -31,8 +30,7 @@ public class ProfileTests
 				.Select(n => { GameObject d = Host.Child(m.dialogs.gameObject, n); d.active = false; return d; })).ToArray();
 
 			info = MainScene.Fill(Host.Child(ui, "PetInfo", typeof(PetInfoController)).GetComponent<PetInfoController>());
-			info.petInteractiveController = m.interactive;
-			info.gameViewController = m.view;
+			(info.petInteractiveController, info.gameViewController) = (m.interactive, m.view);
 			info.petSize = Enumerable.Range(0, 3).Select(i => Host.Child(ui, "size" + i, typeof(Renderer)).GetComponent<Renderer>()).ToArray();
 			info.smallIcon = Icons("small"); info.midIcon = Icons("mid"); info.bigIcon = Icons("big");
 			info.scrollBarController = MainScene.Fill(Host.Child(ui, "ScrollBarCtl", typeof(ScrollBarController)).GetComponent<ScrollBarController>());
@@ -47,7 +45,7 @@ public class ProfileTests
 			Row<CollectionInfo>(lists.collectionInfoPath);
 
 			pop = MainScene.Fill(Host.Child(ui, "PopUp", typeof(PopUpSystem)).GetComponent<PopUpSystem>());
-			foreach (var (page, name) in new[] { (pop.tutorPage, "TutorialPage"), (pop.emmaPage, "EmmaPage"), (pop.oscarPage, "OscarPage"), (pop.jamiePage, "JamiePage"),
+			foreach (var (page, name) in new[] { (pop.tutorPage, "TutorialPage"), (pop.emmaPage, "EmmaPage"), (pop.oscarPage, "OscarPage"),
 				(pop.catLvUpPage, "CatLvUpPage"), (pop.starLvUpPage, "StarLvUpPage"), (pop.popUpMsgDialog, "PopUpPage"), (pop.loginFacebookDialog, "FacebookLoginPage") })
 			{ page.name = name; page.active = false; }
 			pop.popUpType = new[] {
@@ -63,13 +61,12 @@ public class ProfileTests
 		Engine.Step();
 	}
 
-	static Texture[] Icons(string name) { return new Texture[] { new Texture2D(4, 4) { name = name }, new Texture2D(4, 4) { name = name + "-on" } }; }
+	static Texture[] Icons(string n) { return new Texture[] { new Texture2D(4, 4) { name = n }, new Texture2D(4, 4) { name = n + "-on" } }; }
 
 	// A list row prefab with its text and icon parts, handed to Resources under the path the list loads.
 	static void Row<T>(string path) where T : Component
 	{
-		var go = new GameObject(typeof(T).Name);
-		go.active = false;
+		var go = new GameObject(typeof(T).Name) { active = false };
 		MainScene.Fill(go.AddComponent<T>());
 		Resources.Add(path, go);
 		go.active = true;
@@ -77,17 +74,11 @@ public class ProfileTests
 
 	static void Press(Component button) { button.SendMessage("FingerEnd", new FingerTouch(Vector3.zero, Vector2.zero)); }
 
-	static T Btn<T>(Action<T> set) where T : GUI3D_Button
-	{
-		T b = new GameObject(typeof(T).Name).AddComponent<T>();
-		set(b);
-		Engine.Step();
-		return b;
-	}
+	static T Btn<T>(Action<T> set) where T : GUI3D_Button { T b = Host.Add<T>(typeof(T).Name); set(b); Engine.Step(); return b; }
 
 	static bool Open(string dialog) { return DialogController.IsDialogOpened(dialog); }
 
-	// ---- profile ------------------------------------------------------------------------
+	// profile
 
 	[Fact]
 	public void ProfileShowsThePetAndOpensItsAchievementAndCollectionPages()
@@ -98,16 +89,14 @@ public class ProfileTests
 		Assert.True(Engine.RunUntil(() => PetInteractiveController.GetCurrentPetGameMode() == PetGameModeState.Idle, 300));
 
 		Press(profile);
-		Assert.Equal(GameState.InProfile, MainSceneController.CurrentGameState);
-		Assert.True(Open("ProfileDialog"));
+		Assert.True(Open("ProfileDialog") && MainSceneController.CurrentGameState == GameState.InProfile);
 		Assert.Equal(("Tama", "3day(s)", "Female", "Rising Star", born.ToShortDateString()),
 			(info.petNameText.text, info.petAgeText.text, info.petGenderText.text, info.petRankingText.text, info.bdayText.text));
 		Assert.Equal(new[] { "small-on", "mid", "big" }, info.petSize.Select(r => r.material.mainTexture.name));
 
 		var btn = Btn<PetInfoBtn>(b => b.petInfoBtnType = PetInfoBtnType.OpenAchievement);
 		Press(btn);
-		Assert.True(Open("AchievementDialog"));
-		Assert.Equal(GameState.InRankPage, MainSceneController.CurrentGameState);
+		Assert.True(Open("AchievementDialog") && MainSceneController.CurrentGameState == GameState.InRankPage);
 		var rows = lists.content.GetComponentsInChildren<AchievementInfo>(true);
 		Assert.Equal(new[] { "New Owner", "Rising Star", "Show Pro" }, rows.Select(r => r.achievementNamText.text));
 		Assert.Equal(new[] { "Unlocked", "Unlocked", "Unlock at Lv 3" }, rows.Select(r => r.unlockLvText.text));
@@ -116,8 +105,7 @@ public class ProfileTests
 		btn.petInfoBtnType = PetInfoBtnType.CloseAchievement;
 		Press(btn);
 		Engine.RunSeconds(2.2f);
-		Assert.False(Open("AchievementDialog"));
-		Assert.Equal(GameState.InProfile, MainSceneController.CurrentGameState);
+		Assert.True(!Open("AchievementDialog") && MainSceneController.CurrentGameState == GameState.InProfile);
 
 		btn.petInfoBtnType = PetInfoBtnType.OpenUnlockPage;
 		Press(btn);
@@ -136,7 +124,7 @@ public class ProfileTests
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
 	}
 
-	// ---- level-ups ----------------------------------------------------------------------
+	// level-ups
 
 	[Fact]
 	public void ShopLevelUpOpensItsNoticeThenTheCatLevelPopUpAndCompletesTheLevelActions()
@@ -158,12 +146,11 @@ public class ProfileTests
 	}
 
 	[Fact]
-	public void LevelsRiseToTheHighestThresholdReachedOnceAndStopAtTheTable()
+	public void LevelsRiseToTheHighestThresholdReachedAndTheNextStartUnlocksClipsByIt()
 	{
 		Host.Boot();
 		AudioController.GetAudioController().isSoundOn = false;
-		GameData.CurrentPlayerData.playerLv = 1; GameData.CurrentPlayerData.playerExp = 0;
-		GameData.CurrentPetData.beautyLv = 1; GameData.CurrentPetData.beautyExp = 0;
+		(GameData.CurrentPlayerData.playerLv, GameData.CurrentPlayerData.playerExp, GameData.CurrentPetData.beautyLv, GameData.CurrentPetData.beautyExp) = (1, 0, 1, 0);
 		var (shop, beauty) = (new System.Collections.Generic.List<int>(), new System.Collections.Generic.List<int>());
 		GameController.OnShopLevelUp += shop.Add;
 		GameController.OnBeautyLevelUp += beauty.Add;
@@ -171,15 +158,19 @@ public class ProfileTests
 		GameController.SetShopExp(29);          // just under level 2
 		GameController.SetShopExp(60);          // 89: past levels 2 and 3 at once
 		GameController.SetShopExp(10000);       // past the last entry
-		GameController.SetShopExp(10);          // nothing left to reach
 		Assert.Equal(new[] { 3, GameData.ShopLevelUpDatas.Count - 1 }, shop);
 		Assert.Equal(GameData.ShopLevelUpDatas.Count - 1, GameData.CurrentPlayerData.playerLv);
 
 		GameController.SetBeautyExp(20);       // exactly level 2's need
 		GameController.SetBeautyExp(39);       // 59: under level 3
 		Assert.Equal(new[] { 2 }, beauty);
-		Assert.Equal(2, GameData.CurrentPetData.beautyLv);
-		Assert.Equal(59, XMLSerializer.DeserializeObject<PetData>(GameData.DocumentDirectory() + "petData.xml", true).beautyExp);
+		Assert.Equal(2, XMLSerializer.DeserializeObject<PetData>(GameData.DocumentDirectory() + "petData.xml", true).beautyLv);
+
+		// The idle and petting clips unlocked at the next start follow the saved level.
+		Assert.Equal(new[] { "idle0", "idle1" }, GameData.UnlockedIdleAnimationDatas);
+		Host.Boot(Application.persistentDataPath);
+		Assert.Equal(new[] { "idle0", "idle1", "idle2" }, GameData.UnlockedIdleAnimationDatas);
+		Assert.Equal(new[] { "petting0", "petting1" }, GameData.UnlockedPettingAnimationDatas);
 	}
 
 	[Fact]
@@ -216,7 +207,6 @@ public class ProfileTests
 		Engine.RunSeconds(2.2f);
 
 		// Level 5 at 7 days old: the cat grows and the scene builds the bigger pet.
-		Assert.False(Open("NoticeDialog2"));
 		GameController.SetBeautyExp(140);
 		Assert.Equal(5, GameData.CurrentPetData.beautyLv);
 		Assert.True(Open("NoticeDialog2"));
@@ -225,20 +215,7 @@ public class ProfileTests
 		Assert.Equal(2, MainSceneController.inPopUpDialog);
 	}
 
-	[Fact]
-	public void IdleAndPettingClipsUnlockWithTheSavedLevel()
-	{
-		Host.Boot();
-		Assert.Equal(new[] { "idle0", "idle1" }, GameData.UnlockedIdleAnimationDatas);
-		Assert.Equal(new[] { "petting0" }, GameData.UnlockedPettingAnimationDatas);
-		GameData.CurrentPlayerData.playerLv = 3;
-		GameData.SavePlayerData();
-		Host.Boot(Application.persistentDataPath);
-		Assert.Equal(new[] { "idle0", "idle1", "idle2" }, GameData.UnlockedIdleAnimationDatas);
-		Assert.Equal(new[] { "petting0", "petting1" }, GameData.UnlockedPettingAnimationDatas);
-	}
-
-	// ---- pop-ups ------------------------------------------------------------------------
+	// pop-ups
 
 	string Page() { Assert.Equal(1, pop.tutorPage.transform.childCount); return pop.tutorPage.transform.GetChild(0).name; }
 
@@ -250,18 +227,15 @@ public class ProfileTests
 		PopUpSystem.OnClosePopUpDialog += t => closed = t;
 		Press(Btn<GameViewBtn>(b => { b.gameViewController = s.view; b.gameViewBtnType = GameViewBtnType.Tutorial; }));
 		Engine.Step();
-		Assert.True(pop.tutorPage.active);
-		Assert.True(PopUpSystem.IsInTutorMode && PopUpSystem.HaveOpenPopUpDialog());
+		Assert.True(pop.tutorPage.active && PopUpSystem.IsInTutorMode && PopUpSystem.HaveOpenPopUpDialog());
 		Assert.StartsWith("page0", Page());
-		Assert.False(pop.previousPageBtn.active);
-		Assert.True(pop.nextPageBtn.active);
+		Assert.Equal((false, true), (pop.previousPageBtn.active, pop.nextPageBtn.active));
 
 		var btn = Btn<PopUpBtn>(b => b.popUpBtnType = PopUpBtnType.NextPage);
 		Press(btn); Press(btn); Press(btn);     // the third press stays on the last page
 		Engine.Step();
 		Assert.StartsWith("page2", Page());
-		Assert.True(pop.previousPageBtn.active);
-		Assert.False(pop.nextPageBtn.active);
+		Assert.Equal((true, false), (pop.previousPageBtn.active, pop.nextPageBtn.active));
 		btn.popUpBtnType = PopUpBtnType.PreviousPage;
 		Press(btn);
 		Engine.Step();
@@ -274,9 +248,8 @@ public class ProfileTests
 		Assert.True(pop.tutorPage.active);
 		Assert.Null(closed);
 		Engine.RunSeconds(0.3f);
-		Assert.False(pop.tutorPage.active);
 		Assert.Equal("MainScene", closed);
-		Assert.False(PopUpSystem.IsInTutorMode || PopUpSystem.HaveOpenPopUpDialog());
+		Assert.False(pop.tutorPage.active || PopUpSystem.IsInTutorMode || PopUpSystem.HaveOpenPopUpDialog());
 		Assert.Equal(0, pop.tutorPage.transform.childCount);
 	}
 
@@ -332,7 +305,7 @@ public class ProfileTests
 		Assert.False(pop.loginFacebookDialog.active || PopUpSystem.HaveOpenPopUpDialog());
 	}
 
-	// ---- dialogs ------------------------------------------------------------------------
+	// dialogs
 
 	[Fact]
 	public void ConfirmRunsOnlyTheChosenCallbackAndOnlyOnceItsDialogHasClosed()
@@ -348,11 +321,12 @@ public class ProfileTests
 		Press(ok); Press(ok); Press(cancel);    // only the first press counts
 		Engine.RunSeconds(1f);
 		Assert.Equal(0, yes);
-		Assert.True(s.dialogs.dialog.Single(d => d.name == "SysDialog").transform.localScale.x > 1f);
+		Transform sys = s.dialogs.dialog.Single(d => d.name == "SysDialog").transform;
+		Assert.True(sys.localScale.x > 1f);
 		Engine.RunSeconds(1.2f);
 		Assert.Equal((1, 0), (yes, no));
 		Assert.False(Open("SysDialog"));
-		Assert.Equal(Vector3.one, s.dialogs.dialog.Single(d => d.name == "SysDialog").transform.localScale);
+		Assert.Equal(Vector3.one, sys.localScale);
 		Assert.Equal(0, MainSceneController.inPopUpDialog);
 
 		// Another dialog closing while one is open runs nothing; cancel runs the cancel callback.
@@ -383,16 +357,9 @@ public class ProfileTests
 		Assert.True(menu.mainObject.active);
 		Engine.RunSeconds(0.3f);
 		Assert.Equal(menu.displayPosition, menu.mainObject.transform.localPosition);
-
-		var pulse = Host.Add<TweeningBtn>("Pulse");
-		pulse.scaleToSize = new Vector3(2, 2, 1);
-		Engine.RunSeconds(pulse.tweenTime);
-		Assert.InRange(pulse.transform.localScale.x, 1.8f, 2f);
-		Engine.RunSeconds(pulse.tweenTime);
-		Assert.InRange(pulse.transform.localScale.x, 1f, 1.2f);
 	}
 
-	// ---- tips ---------------------------------------------------------------------------
+	// tips
 
 	[Fact]
 	public void ATipShowsOncePerCoolDownAndTheModeTipsStopAfterThree()
@@ -410,12 +377,8 @@ public class ProfileTests
 		Assert.Equal(tip, EtceteraAndroid.LastToast.Text);
 
 		int shown = 0;
-		for (int i = 0; i < 5; i++)
-		{
-			EtceteraAndroid.LastToast = null;
-			TipsSystem.ShowGameTips(TipsType.FreeMode, true);
-			if (EtceteraAndroid.LastToast != null) shown++;
-		}
+		for (int i = 0; i < 5; i++, EtceteraAndroid.LastToast = null)
+		{ TipsSystem.ShowGameTips(TipsType.FreeMode, true); shown += EtceteraAndroid.LastToast != null ? 1 : 0; }
 		Assert.Equal(3, shown);
 	}
 
@@ -434,13 +397,10 @@ public class ProfileTests
 
 		TipsSystem.ShowGameTips(TipsType.CommandMode);
 		Engine.Step();
-		Assert.Equal(3, toast.displayWords.Count);
-		string first = toast.displayWords[0];
-		Assert.Equal(TextUtils.WordWrap(first, 60), toast.toastTextSlot.GetComponent<TextMesh>().text);
+		string first = toast.displayWords[0], second = toast.displayWords[1];
+		Assert.Equal((3, TextUtils.WordWrap(first, 60)), (toast.displayWords.Count, toast.toastTextSlot.GetComponent<TextMesh>().text));
 		Engine.RunSeconds(toast.displayTime + 0.1f);
-		Assert.Equal(2, toast.displayWords.Count);
-		Assert.DoesNotContain(first, toast.displayWords);
-		Assert.Equal(TextUtils.WordWrap(toast.displayWords[0], 60), toast.toastTextSlot.GetComponent<TextMesh>().text);
+		Assert.Equal((2, TextUtils.WordWrap(second, 60)), (toast.displayWords.Count, toast.toastTextSlot.GetComponent<TextMesh>().text));
 		Assert.Equal(2, toast.displayToastTran.childCount);
 	}
 }

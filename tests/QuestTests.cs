@@ -275,6 +275,24 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void ClosingTheQuestDialogPointsAnArrowAtTheMissionsButtonForAWhile()
+	{
+		QuestViewController view = Start();
+		GameObject arrow = Host.Prefab("prefab/GenBtn/TutorArrowIcon", "arrow", typeof(TutorArrowInfo));
+		arrow.GetComponent<TutorArrowInfo>().arrowObj = arrow;
+		var arrows = Host.Add<TutorArrowController>("TutorArrow");
+		foreach (string button in new[] { "feedBtnObj", "toysBtnObj", "jobBtnObj", "showBtnObj", "shopBtnObj" })
+			typeof(TutorArrowController).GetField(button).SetValue(arrows, new GameObject(button));
+		Engine.Step();
+
+		QuestViewController.OpenQuestDialog();
+		Press(view.questDialog.GetComponentInChildren<QuestBtn>());
+		Assert.Equal(1, arrows.feedBtnObj.transform.childCount);
+		Engine.RunSeconds(arrows.arrowBouncingTime);
+		Assert.Equal(0, arrows.feedBtnObj.transform.childCount);
+	}
+
+	[Fact]
 	public void EditorToolsWriteWhatTheQuestSystemReads()
 	{
 		Start();

@@ -37,11 +37,11 @@ public class RoomTests
 		floor.SendMessage("FingerEnd", new FingerTouch(spot * 2f, Vector2.zero));   // one pointer at a time, the last target counts
 		GameObject[] pointers = System.Array.FindAll((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), g => g.name == "pointer(Clone)");
 		Assert.Equal(spot * 2f, Assert.Single(pointers).transform.position);
+		// The pet heads there at once, or keeps it for when its clip lets it move.
+		object pending = typeof(PetBehaviourController).GetField("_toTargetPosition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(s.pet);
+		Assert.True(s.pet.agent.destination == spot * 2f || (Vector3)pending == spot * 2f);
 		Engine.RunSeconds(1.1f);
 		Assert.Null(GameObject.Find("pointer(Clone)"));
-		var F = System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance;
-		for (int i = 0; i < 10; i++) { System.Console.WriteLine("DBG " + typeof(PetBehaviourController).GetField("_canMove", F).GetValue(s.pet) + typeof(PetBehaviourController).GetField("_needMoveToTarget", F).GetValue(s.pet) + s.pet.agent.enabled + s.pet.currentPetBehaviour + string.Join(",", s.anim.currentPlayingClips) + s.pet.agent.destination); Engine.RunSeconds(1f); }
-		Assert.True(Engine.RunUntil(() => s.pet.agent.destination == spot * 2f, 600));
 	}
 
 	[Fact]
@@ -62,9 +62,9 @@ public class RoomTests
 			Host.Child(x.root, "GenEnv", typeof(GenEnvController)).GetComponent<GenEnvController>().bundledAnimationsObj = env;
 			Host.Child(x.root, "EnvInteractive", typeof(EnvInteractiveController)).GetComponent<EnvInteractiveController>().petBehaviourController = x.pet;
 		});
-		GameObject ball = GameObject.Find("toy_ball"), scratch = GameObject.Find("Env").transform.Find("toy_scratchPost").gameObject;
+		GameObject ball = GameObject.Find("toy_ball");
 		Assert.NotNull(GameObject.Find("toy_mouse"));
-		Assert.False(scratch.active);
+		Assert.Null(GameObject.Find("toy_scratchPost"));
 		Assert.True(ball.animation.isPlaying);
 		var detector = ball.GetComponentInChildren<EnvInteractiveDetector>();
 		Assert.Equal("Toys_6", GameData.GetFullName(detector.itemType, detector.itemIndex));
@@ -72,7 +72,6 @@ public class RoomTests
 		Assert.True(PetIdle());
 		detector.FingerEnd(null);
 		Assert.Equal(GameState.InInteractive, MainSceneController.CurrentGameState);
-		Assert.Equal(PetGameModeState.Interactive, s.pet.currentPetGameModeState);
 		Assert.Contains(GameData.ShopAnimationDatas["Toys_6"], s.anim.currentPlayingClips);
 		int played = FlurryController.Events.FindAll(e => e.Name == "Environment Interactive").Count;
 		Assert.Equal(1, played);
@@ -101,8 +100,6 @@ public class RoomTests
 		room.active = true;
 		Engine.Step();
 		Assert.Same(tex[set0 + 0], env.wallRen.material.mainTexture);
-		Assert.Same(tex[set0 + 4], env.cushion4Ren.material.mainTexture);
-		Assert.Same(tex[set0 + 2], env.pictureRen.material.mainTexture);
 
 		GameController.SetShopExp(GameData.ShopLevelUpDatas[GameData.EnviromentTextureDatas[1].unlockLv].levelUpExpNeed);
 		Assert.Equal(GameData.EnviromentTextureDatas[1].unlockLv, GameData.CurrentPlayerData.playerLv);

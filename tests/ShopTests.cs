@@ -188,7 +188,6 @@ public class ShopTests
 			Asset("prefab/GenBtn/DisplayInfo", typeof(ShareDisplayInfo));
 			GameController.AddCoins(CurrencyType.BasicCoin, coins - GameData.CurrentPlayerData.coins);
 			GameController.AddCoins(CurrencyType.PremiumCoin, paws - GameData.CurrentPlayerData.premiumCoins);
-			s.anim.preivousAnimation = string.Empty;   // a serialized string field starts empty, not null
 			GameObject ui = s.view.transform.parent.gameObject;
 			// The purchase dialogs are the scene's objects of those names (PurchaseViewController closes them by name).
 			PurchaseViewController purchases = ui.GetComponentsInChildren<PurchaseViewController>(true)[0];

@@ -28,7 +28,6 @@ public class ShowTests
 	{
 		return MainScene.Build(null, s =>
 		{
-			s.anim.preivousAnimation = "";   // a string field of a scene object is never null in Unity
 			PlayerPrefs.SetInt("newPlayer", 1);   // a returning player: no first-quest pop-up
 			more?.Invoke(s);
 		});

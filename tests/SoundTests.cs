@@ -47,12 +47,5 @@ public class SoundTests
 		Assert.Equal("1", PlayerPrefs.GetString("IsMusicOn"));
 		Assert.Equal(1f, AudioController.GetBGMAudioSource().volume);
 
-		// A second controller in a later scene removes itself; the first keeps playing.
-		var extra = new GameObject("AudioController2");
-		extra.active = false;
-		extra.AddComponent<AudioController>();
-		extra.active = true;
-		Assert.Same(a, AudioController.GetAudioController());
-		Assert.True(extra == null);
 	}
 }

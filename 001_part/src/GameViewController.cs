@@ -52,6 +52,7 @@ public class GameViewController : MonoBehaviour {
 	
 	void addListener(){
 		PetBehaviourController.OnReadyPosition += onReadyPosition;
+		PetBehaviourController.OnBackToGameMode += onReadyPosition;
 		QuestViewController.OnQuestDialogActive += onQuestDialogActive;
 		QuestViewController.OnFinishedAllQuest += onFinsihAllQuest;
 		PurchaseViewController.OnPurchaseDialogActive += onPurchaseDialogActive;
@@ -59,6 +60,7 @@ public class GameViewController : MonoBehaviour {
 	
 	void removeListener(){
 		PetBehaviourController.OnReadyPosition -= onReadyPosition;
+		PetBehaviourController.OnBackToGameMode -= onReadyPosition;
 		QuestViewController.OnQuestDialogActive -= onQuestDialogActive;
 		QuestViewController.OnFinishedAllQuest -= onFinsihAllQuest;
 		PurchaseViewController.OnPurchaseDialogActive -= onPurchaseDialogActive;
