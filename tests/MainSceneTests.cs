@@ -37,6 +37,28 @@ public class MainSceneTests
 	}
 
 	[Fact]
+	public void TheShadowFollowsThePetAndChangePetRebuildsItWrappingRound()
+	{
+		MainScene s = MainScene.Build();
+		var shadow = Host.Add<PetShadowController>("Shadow");
+		shadow.followPt = s.pet.transform;
+		shadow.transform.position = new Vector3(0, -1, 0);
+		s.pet.transform.position = new Vector3(2, 0, 3);
+		Engine.Step();
+		Assert.Equal(new Vector3(2, -1, 3), shadow.transform.position);
+
+		var change = Host.Add<ChangePet>("ChangePet");
+		change.petSizeAndTextureController = s.petSize;
+		change.currentPet = s.petSize.ownedPet.Length - 1;
+		GameObject old = s.petSize.genedPet;
+		change.SendMessage("FingerBegin", new FingerTouch(Vector3.zero, Vector2.zero));
+		Assert.Equal(0, change.currentPet);
+		Assert.True(old == null);
+		Assert.NotNull(s.petSize.genedPet);
+		Assert.True(PetIdle());
+	}
+
+	[Fact]
 	public void LeavingGameModeFreesThePetWhichWandersAndFollowsATapAndTheMenuButtonCallsItBack()
 	{
 		TouchTarget floor = null;

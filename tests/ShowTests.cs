@@ -114,10 +114,13 @@ public class ShowTests
 	public void MapLockedShowNamesItsStarLevelAndTooLittleEnergyOffersTheRefill()
 	{
 		Map m = OpenMap();
+		MainSceneController.ChangeGameState(GameState.InShowSelection);   // as the HUD's Show button sets it
 		Assert.Equal(MiniGameDialogBtnType.Lock, m.Btn("1").miniGameDialogBtnType);
 		Press(m.Btn("1"));
 		Assert.True(m.Dialog("NoticeDialog").active);
 		Assert.Contains("Unlock By Star Lv " + GameData.MiniGameDatas["USA_1"].unlockLv, m.s.notice.descText.text.Replace("\n", " "));
+		Press(m.Btn("0"));   // the open notice blocks the map
+		Assert.False(m.Dialog("Sys3Dialog").active);
 		m.s.notice.SendMessage("clickedBtn", NoticeDialogBtnType.CloseDialog, SendMessageOptions.DontRequireReceiver);
 		Engine.RunSeconds(2.5f);
 
@@ -168,6 +171,20 @@ public class ShowTests
 		GameData.CompFinishTimeData["USA_0"].finishTime = DateTime.Now.AddSeconds(-1);   // the minute has gone by
 		Assert.True(Engine.RunUntil(() => !m.Dialog("ShowInstantFinishDialog").active, 150));
 		Assert.True(m.Dialog("MapDialog").active);
+	}
+
+	[Fact]
+	public void BackFromTheMiniGameTheMainSceneOpensItsResult()
+	{
+		Map m = OpenMap(s =>
+		{
+			Pending(-1, 9000);
+			GameController.PreviousScene = "MiniGame";
+			MiniGameController.CurrentCompRegion = "USA";
+			MiniGameController.CurrentCompIndex = "0";
+		});
+		Assert.True(m.Dialog("ShowResultDialog").active);
+		Assert.Equal(1, GameData.WonCompDatas["USA_0"]);
 	}
 
 	[Fact]
