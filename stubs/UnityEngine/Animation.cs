@@ -25,7 +25,6 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		public bool enabled;
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -34,7 +33,6 @@ namespace UnityEngine
 		readonly List<string> queued = new List<string>();
 		public AnimationClip clip;
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 
 		public AnimationState this[string name] { get { return states.TryGetValue(name, out AnimationState s) ? s : null; } }
 		public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
@@ -44,8 +42,6 @@ namespace UnityEngine
 			states[name] = new AnimationState { name = name, clip = c, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode };
 			if (clip == null) clip = c;
 		}
-		public AnimationClip GetClip(string name) { return this[name]?.clip; }
-		public int GetClipCount() { return states.Count; }
 
 		public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
@@ -88,7 +84,7 @@ namespace UnityEngine
 		internal override void CopyState(Component from, Dictionary<Object, Object> map)
 		{
 			var a = (Animation)from;
-			clip = a.clip; wrapMode = a.wrapMode; playAutomatically = a.playAutomatically; enabledField = a.enabledField;
+			clip = a.clip; wrapMode = a.wrapMode; enabledField = a.enabledField;
 			foreach (AnimationState s in a.states.Values) AddClip(s.clip, s.name);
 		}
 	}

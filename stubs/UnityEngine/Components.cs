@@ -14,14 +14,10 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
-	public class Shader : Object { }
-
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color> { { "_Color", Color.white } };
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-		public Shader shader;
 		public Material() { }
 		public Material(Material source) { mainTexture = source.mainTexture; colors = new Dictionary<string, Color>(source.colors); name = source.name; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -57,13 +53,10 @@ namespace UnityEngine
 	}
 	public class MeshRenderer : Renderer { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public TextAnchor anchor;
 	}
 
 
@@ -101,7 +94,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 	public class BoxCollider : Collider
@@ -111,9 +103,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, orthographicSize = 5f, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public bool orthographic;
-		public int cullingMask = -1;
+		public float orthographicSize = 5f;
 
 		public static Camera main
 		{
@@ -126,11 +116,6 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 p)
 		{
 			return new Ray(transform.position, transform.rotation * new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f, Screen.height));
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			return new Vector3(Screen.width / 2f + local.x, Screen.height / 2f + local.y, local.z);
 		}
 	}
 
@@ -151,7 +136,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop, mute;
+		public bool loop;
 		public bool isPlaying { get; private set; }
 		// The clips played, newest last (nothing is heard).
 		public readonly List<AudioClip> played = new List<AudioClip>();
@@ -183,15 +168,9 @@ namespace UnityEngine
 		public float speed = 3.5f, acceleration = 8f, angularSpeed = 120f, stoppingDistance;
 		Vector3 _destination;
 
-		public Vector3 destination { get { return _destination; } set { SetDestination(value); } }
+		public Vector3 destination { get { return _destination; } set { _destination = value; transform.position = value; } }
 		public Vector3 pathEndPosition { get { return _destination; } }
 		public float remainingDistance { get { return enabled ? Vector3.Distance(transform.position, _destination) : 0f; } }
-		public bool SetDestination(Vector3 target)
-		{
-			_destination = target;
-			transform.position = target;
-			return true;
-		}
 		public void Stop() { _destination = transform.position; }
 		public void Resume() { }
 	}

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.LandscapeLeft;
 		public static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
-		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
 		internal static void Reset() { touches = new Touch[0]; inputString = ""; keysUp.Clear(); TouchScreenKeyboard.typed = null; }

@@ -145,7 +145,6 @@ namespace UnityEngine
 				Changed(was);
 			}
 		}
-		public bool activeSelf { get { return _active; } }
 		public bool activeInHierarchy { get { return _active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActiveRecursively(bool state)
@@ -154,7 +153,6 @@ namespace UnityEngine
 			foreach (GameObject go in was.Keys) go._active = state;
 			foreach (var pair in was) pair.Key.Notify(pair.Value);
 		}
-		public void SetActive(bool state) { active = state; }
 
 		internal void Changed(bool wasActive)
 		{
@@ -236,10 +234,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			foreach (GameObject go in SelfAndDescendants().ToList()) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -256,18 +250,11 @@ namespace UnityEngine
 			}
 			return Engine.Scene.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.Scene.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Scene.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		internal GameObject CopyTree(Transform parent, Dictionary<Object, Object> map)
@@ -340,16 +327,12 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, value, options); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Animation animation { get { return gameObject.animation; } }
 		public Collider collider { get { return gameObject.collider; } }
-		public AudioSource audio { get { return gameObject.audio; } }
-		public Camera camera { get { return gameObject.camera; } }
-		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		// Called by the frame loop each frame for components of active objects (animation, agents).
 		internal virtual void EngineUpdate() { }
@@ -415,8 +398,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
-		public void DetachChildren() { foreach (Transform c in children.ToList()) c.parent = null; }
 
 		public Vector3 position
 		{
@@ -442,7 +423,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Translate(Vector3 t) { localPosition += localRotation * t; }
 		public void Translate(Vector3 t, Space space) { if (space == Space.World) position += t; else Translate(t); }
