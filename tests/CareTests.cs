@@ -59,8 +59,7 @@ public class CareTests
 	{
 		ShareDialogBtn b = UnityEngine.Object.FindObjectsOfType(typeof(ShareDialogBtn)).Cast<ShareDialogBtn>()
 			.First(x => x.shareDialogBtnInfo.itemType == itemType && x.shareDialogBtnInfo.itemIndex == itemIndex);
-		b.SendMessage("FingerBegin", Touch());
-		b.SendMessage("FingerEnd", Touch());
+		Host.Tap(b);
 	}
 
 	// A HUD button pressed once the pet faces the camera and the menu is up.

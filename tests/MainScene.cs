@@ -121,6 +121,17 @@ public class MainScene
 		return go;
 	}
 
+	// A HUD button pressed as a touch would (GameViewBtn.TouchEndAction).
+	public static void Press(MainScene s, GameViewBtnType t)
+	{
+		var b = Host.Add<GameViewBtn>("btn_" + t);
+		b.gameViewController = s.view;
+		b.gameViewBtnType = t;
+		b.TouchEndAction(null);
+	}
+
+	public static bool PetIdle() { return Engine.RunUntil(() => PetInteractiveController.GetCurrentPetGameMode() == PetGameModeState.Idle, 600); }
+
 	static void Asset(string path, GameObject go) { Resources.Add(path, go); go.active = true; }
 
 	static GameObject Tree(string name, params Type[] types)

@@ -3,17 +3,6 @@ using Xunit;
 
 public class MainSceneTests
 {
-	// A HUD button pressed as a touch would (GameViewBtn.TouchEndAction).
-	static void Press(MainScene s, GameViewBtnType t)
-	{
-		var b = Host.Add<GameViewBtn>("btn_" + t);
-		b.gameViewController = s.view;
-		b.gameViewBtnType = t;
-		b.TouchEndAction(null);
-	}
-
-	static bool PetIdle() { return Engine.RunUntil(() => PetInteractiveController.GetCurrentPetGameMode() == PetGameModeState.Idle, 600); }
-
 	[Fact]
 	public void EnteringBuildsThePetFillsTheHudRestoresTheCameraAndTheMenuComesWhenThePetFacesTheCamera()
 	{
@@ -30,7 +19,7 @@ public class MainSceneTests
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
 		Assert.Equal(PetState.PlayerGameMode, s.pet.currentPetState);
 
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 		Assert.True(s.pet.isAtZeroAlready);
 		Assert.Equal(0f, s.pet.transform.localPosition.x);
 		Assert.Equal(GameViewMode.MainMenuDisplay, GameViewController.GetCurrentState());
@@ -55,7 +44,7 @@ public class MainSceneTests
 		Assert.Equal(0, change.currentPet);
 		Assert.True(old == null);
 		Assert.NotNull(s.petSize.genedPet);
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 	}
 
 	[Fact]
@@ -64,7 +53,7 @@ public class MainSceneTests
 		TouchTarget floor = null;
 		Random.InitState(5);
 		MainScene s = MainScene.Build(null, x => { floor = Host.Child(x.root, "floor", typeof(TouchTarget)).GetComponent<TouchTarget>(); floor.pointerObj = new GameObject("pointer"); });
-		Press(s, GameViewBtnType.LeaveGameMode);
+		MainScene.Press(s, GameViewBtnType.LeaveGameMode);
 		Assert.Equal(GameState.InOwnBehaviourMode, MainSceneController.CurrentGameState);
 		Assert.Equal(PetState.OwnBehaviourMode, s.pet.currentPetState);
 		Assert.Equal(PetGameModeState.None, s.pet.currentPetGameModeState);
@@ -94,14 +83,14 @@ public class MainSceneTests
 		spots.Add(s.pet.transform.position);
 		Assert.Contains(tap, spots);
 
-		Press(s, GameViewBtnType.Feed);   // no pages while the pet roams
+		MainScene.Press(s, GameViewBtnType.Feed);   // no pages while the pet roams
 		Assert.Equal(GameState.InOwnBehaviourMode, MainSceneController.CurrentGameState);
 		var menu = Host.Add<DisplayMenuBtn>("menu");
 		menu.pic = s.interactive;
 		menu.SendMessage("FingerBegin", (FingerTouch)null);
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
 		Assert.Equal(PetState.PlayerGameMode, s.pet.currentPetState);
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 		Assert.Equal(new Vector3(0, 0, 1), new Vector3(s.pet.transform.localPosition.x, 0, s.pet.transform.localPosition.z));
 		Assert.Equal(GameViewMode.MainMenuDisplay, GameViewController.GetCurrentState());
 	}
@@ -110,12 +99,12 @@ public class MainSceneTests
 	public void ZoomButtonsStepTheCameraWithinItsLimitsOnlyInGameMode()
 	{
 		MainScene s = MainScene.Build(null, x => GameData.CurrentPlayerData.defaultCamDistance = 10f);
-		Press(s, GameViewBtnType.ZoomIn);
+		MainScene.Press(s, GameViewBtnType.ZoomIn);
 		Assert.Equal(10f - s.interactive.camDistanceStep, s.orbit.distance);
-		for (int i = 0; i < 10; i++) Press(s, GameViewBtnType.ZoomOut);
+		for (int i = 0; i < 10; i++) MainScene.Press(s, GameViewBtnType.ZoomOut);
 		Assert.Equal(PetInteractiveController.camDistanceMax, s.orbit.distance);
-		Press(s, GameViewBtnType.LeaveGameMode);
-		Press(s, GameViewBtnType.ZoomIn);
+		MainScene.Press(s, GameViewBtnType.LeaveGameMode);
+		MainScene.Press(s, GameViewBtnType.ZoomIn);
 		Assert.Equal(PetInteractiveController.camDistanceMax, s.orbit.distance);
 	}
 
@@ -124,14 +113,14 @@ public class MainSceneTests
 	{
 		MainScene s = MainScene.Build();
 		GameData.CurrentPlayerData.energy = 100;
-		Press(s, GameViewBtnType.FillEnergy);
+		MainScene.Press(s, GameViewBtnType.FillEnergy);
 		Assert.True(DialogController.IsDialogOpened("NoticeDialog"));
 		s.notice.clickedBtn(NoticeDialogBtnType.CloseDialog);
 		Engine.RunSeconds(2.5f);
 
 		GameData.CurrentPlayerData.energy = 40;
 		CurrencyController.PlayerOwnedCurrency[CurrencyType.PremiumCoin] = GameData.CurrentPlayerData.premiumCoins = 25;
-		Press(s, GameViewBtnType.FillEnergy);
+		MainScene.Press(s, GameViewBtnType.FillEnergy);
 		Assert.True(DialogController.IsDialogOpened("Sys2Dialog"));
 		Assert.Equal("100", s.confirm.sys2ObjectText.text);
 		Assert.Equal("10", s.confirm.sys2SubjectText.text);
@@ -148,28 +137,28 @@ public class MainSceneTests
 	public void PettingWaitsForAStrokeThenGoesBackToTheMenuAndProfileWaitsForAnIdlePet()
 	{
 		MainScene s = MainScene.Build();
-		Press(s, GameViewBtnType.LeaveGameMode);
+		MainScene.Press(s, GameViewBtnType.LeaveGameMode);
 		s.pet.transform.localEulerAngles = new Vector3(0, 90, 0);
-		Press(s, GameViewBtnType.SwitchMenu);
+		MainScene.Press(s, GameViewBtnType.SwitchMenu);
 		Engine.Step();
-		Press(s, GameViewBtnType.Profile);   // the pet is still turning back to the camera
+		MainScene.Press(s, GameViewBtnType.Profile);   // the pet is still turning back to the camera
 		Assert.Equal(PetGameModeState.Run, PetInteractiveController.GetCurrentPetGameMode());
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 
-		Press(s, GameViewBtnType.Petting);
+		MainScene.Press(s, GameViewBtnType.Petting);
 		Assert.Equal(GameState.InPettingMode, MainSceneController.CurrentGameState);
 		Assert.Equal(PetGameModeState.Petting, s.pet.currentPetGameModeState);
 		Engine.RunSeconds(4.2f);
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 	}
 
 	[Fact]
 	public void AnItemAnimationFramesThePetEndsWithItsRewardAndGivesThePlayersCameraBackAlsoToAPauseSave()
 	{
 		MainScene s = MainScene.Build(null, x => GameData.CurrentPlayerData.defaultCamDistance = 13f);
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 		var ended = new System.Collections.Generic.List<string>();
 		AnimationController.Animation_End += ended.Add;
 		int exp = GameData.CurrentPlayerData.playerExp;
@@ -197,7 +186,7 @@ public class MainSceneTests
 	public void LevelUpsOpenTheirNoticesAndABeautyLevelThatGrowsTheCatRebuildsALivingPet()
 	{
 		MainScene s = MainScene.Build(null, x => { PlayerPrefs.SetInt("firstGame", 1); GameData.CurrentPetData.age = GameController.midCatAge + 1; GameData.CurrentPetData.beautyLv = 1; });
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 		GameController.SetShopExp(GameData.ShopLevelUpDatas[GameData.CurrentPlayerData.playerLv + 1].levelUpExpNeed);
 		Assert.True(DialogController.IsDialogOpened("ShopLevelUpDialog"));
 		Assert.Equal(GameData.CurrentPlayerData.playerLv.ToString(), s.notice.shopLvText.text);

@@ -85,9 +85,7 @@ public class QuestTests
 
 	static void Press(Component button)
 	{
-		var touch = new FingerTouch(Vector3.zero, Vector2.zero);
-		button.SendMessage("FingerBegin", touch);
-		button.SendMessage("FingerEnd", touch);
+		Host.Tap(button);
 		Engine.RunSeconds(0.5f);
 	}
 

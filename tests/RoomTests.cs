@@ -5,15 +5,6 @@ using Xunit;
 
 public class RoomTests
 {
-	static void Press(MainScene s, GameViewBtnType t)
-	{
-		var b = Host.Add<GameViewBtn>("btn_" + t);
-		b.gameViewController = s.view;
-		b.gameViewBtnType = t;
-		b.TouchEndAction(null);
-	}
-
-	static bool PetIdle() { return Engine.RunUntil(() => PetInteractiveController.GetCurrentPetGameMode() == PetGameModeState.Idle, 600); }
 
 	[Fact]
 	public void FloorTapSendsTheFreePetThereWithAPointerThatGoesAway()
@@ -25,12 +16,12 @@ public class RoomTests
 			floor.pointerObj = Host.Prefab(null, "pointer");
 			floor.destoryTime = 1f;
 		});
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 		Vector3 spot = new Vector3(1f, 0f, -1f);
 		floor.SendMessage("FingerEnd", new FingerTouch(spot, Vector2.zero));   // the pet is in the player's hands
 		Assert.Null(GameObject.Find("pointer(Clone)"));
 
-		Press(s, GameViewBtnType.LeaveGameMode);
+		MainScene.Press(s, GameViewBtnType.LeaveGameMode);
 		floor.SendMessage("FingerEnd", new FingerTouch(spot, Vector2.zero));
 		Assert.Equal(PetOwnBehaviourState.MoveToTarget, s.pet.currentPetOwnBehaviourState);
 		Assert.Equal(spot, GameObject.Find("pointer(Clone)").transform.position);
@@ -69,14 +60,14 @@ public class RoomTests
 		var detector = ball.GetComponentInChildren<EnvInteractiveDetector>();
 		Assert.Equal("Toys_6", GameData.GetFullName(detector.itemType, detector.itemIndex));
 
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 		detector.FingerEnd(null);
 		Assert.Equal(GameState.InInteractive, MainSceneController.CurrentGameState);
 		Assert.Contains(GameData.ShopAnimationDatas["Toys_6"], s.anim.currentPlayingClips);
 		int played = FlurryController.Events.FindAll(e => e.Name == "Environment Interactive").Count;
 		Assert.Equal(1, played);
 
-		Assert.True(PetIdle());
+		Assert.True(MainScene.PetIdle());
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
 		detector.FingerEnd(null);   // still cooling down
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);

@@ -51,13 +51,6 @@ public class ShopTests
 	static PlayerData Saved() { return XMLSerializer.DeserializeObject<PlayerData>(GameData.DocumentDirectory() + "playerData.xml", true); }
 	static string PopUpText() { return PopUpSystem.HaveOpenPopUpDialog() ? popUps.popUpMsgText.text.Replace("\n", " ") : null; }
 
-	static void Press(Component button)
-	{
-		var touch = new FingerTouch(Vector3.zero, Vector2.zero);
-		button.SendMessage("FingerBegin", touch);
-		button.SendMessage("FingerEnd", touch);
-	}
-
 	[Fact]
 	public void ConvertPawsToCoinsAndBackSavesAndTells()
 	{
@@ -67,12 +60,12 @@ public class ShopTests
 		var toPaws = Host.Add<ConvertGameCoinsBtn>("Pack0");
 		toPaws.isConvertToPP = true;
 		Engine.Step();
-		Press(toCoins);
+		Host.Tap(toCoins);
 		Assert.Equal(10200, Saved().coins);
 		Assert.Equal(0, Saved().premiumCoins);
 		Assert.Equal("You've received 10000 coins!", PopUpText());
 
-		Press(toPaws);
+		Host.Tap(toPaws);
 		Assert.Equal(5200, Saved().coins);
 		Assert.Equal(50, Saved().premiumCoins);
 		Assert.Equal("You've received 50 Paws!", PopUpText());
@@ -98,7 +91,7 @@ public class ShopTests
 		Start(200, 20);
 		var button = Host.Add<PurchaseBtn>("Product0");
 		Engine.Step();
-		Press(button);
+		Host.Tap(button);
 		Assert.True(DialogController.IsDialogOpened("LoadingDialog"));
 		Engine.RunSeconds(3);
 		Assert.False(DialogController.IsDialogOpened("LoadingDialog"));
@@ -257,7 +250,7 @@ public class ShopTests
 		s.view.clickedBtn(GameViewBtnType.Shop);
 		if (tab != null) shop.transform.Find(tab).SendMessage("FingerBegin", new FingerTouch(Vector3.zero, Vector2.zero));
 		Engine.Step();
-		Press(Listed(item));
+		Host.Tap(Listed(item));
 	}
 
 	static void Confirm(MainScene s)
@@ -313,7 +306,7 @@ public class ShopTests
 		OpenShopAndTap(s, null, "Hats_12");
 		Assert.False(DialogController.IsDialogOpened("SysDialog"));
 		Assert.False(PurchaseViewController.HaveOpenedPurchaseView());
-		Press(Listed("Hats_1"));
+		Host.Tap(Listed("Hats_1"));
 		Assert.False(DialogController.IsDialogOpened("SysDialog"));
 		Assert.True(Engine.RunUntil(() => !DialogController.IsDialogOpened("ShopDialog"), 90));
 		Assert.Equal(200, GameData.CurrentPlayerData.coins);
@@ -357,13 +350,13 @@ public class ShopTests
 		MainScene s = BuildShop(200, 20);
 		s.view.clickedBtn(GameViewBtnType.Shop);
 		ConvertAndPurchaseController.OpenPurchaseCoinsDialog();
-		Press(shop.transform.Find("Exit").GetComponent<ShopBtn>());
+		Host.Tap(shop.transform.Find("Exit").GetComponent<ShopBtn>());
 		Engine.RunSeconds(3);
 		Assert.True(DialogController.IsDialogOpened("ShopDialog"));
 
 		ConvertAndPurchaseController.ClickedBtn(CurrencyDialogBtnType.CloseConventPage);
 		Engine.RunSeconds(3);
-		Press(shop.transform.Find("Exit").GetComponent<ShopBtn>());
+		Host.Tap(shop.transform.Find("Exit").GetComponent<ShopBtn>());
 		Engine.RunSeconds(3);
 		Assert.False(DialogController.IsDialogOpened("ShopDialog"));
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
