@@ -5,7 +5,6 @@ using Xunit;
 
 public class RoomTests
 {
-
 	[Fact]
 	public void FloorTapSendsTheFreePetThereWithAPointerThatGoesAway()
 	{
