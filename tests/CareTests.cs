@@ -260,4 +260,37 @@ public class CareTests
 		Engine.RunSeconds(bubble.genBubbleSec + 0.1f);
 		Assert.NotNull(ShownBubble(s));
 	}
+
+	// A pop-up opened while another closes (a star level's reward, the Facebook thank-you) leaves
+	// neither counted as open once both are closed, so the HUD answers again.
+	[Fact]
+	public void PopUpsOpenedAsAnotherClosesLeaveTheHudFreeOnceClosed()
+	{
+		PopUpSystem pop = null;
+		MainScene s = Scene(m =>
+		{
+			pop = MainScene.PopUps(m.dialogs.transform.parent.gameObject);
+			Host.Child(m.root, "AskForLoginFB", typeof(AskForLoginFB));
+			(GameData.CurrentPetData.beautyLv, GameData.CurrentPetData.beautyExp) = (2, 20);
+		});
+		Action close = () => { PopUpSystem.ClickedBtn(PopUpBtnType.Close); Engine.RunSeconds(0.3f); };
+
+		SocialNetworkingController.LoginSucceeds = true;
+		AskForLoginFB.OpenAskForLoginFBDialog();
+		PopUpSystem.ClickedBtn(PopUpBtnType.LoginFaceBook);
+		Engine.RunSeconds(0.3f);
+		Assert.True(pop.popUpMsgDialog.active && !pop.loginFacebookDialog.active);
+		close();
+		Assert.False(PopUpSystem.HaveOpenPopUpDialog());
+
+		GameController.SetBeautyExp(40);
+		s.notice.clickedBtn(NoticeDialogBtnType.CloseBeautyLvUpDialog);
+		Assert.True(pop.starLvUpPage.active);
+		close();
+		Assert.True(pop.popUpMsgDialog.active);
+		close();
+		Assert.False(PopUpSystem.HaveOpenPopUpDialog());
+		Press(s, GameViewBtnType.Feed);
+		Assert.True(DialogController.IsDialogOpened("FoodDialog"));
+	}
 }

@@ -3,6 +3,7 @@
 // handed to Resources, and the orbit camera tagged MainCamera.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -131,6 +132,32 @@ public class MainScene
 	}
 
 	public static bool PetIdle() { return Engine.RunUntil(() => PetInteractiveController.GetCurrentPetGameMode() == PetGameModeState.Idle, 600); }
+
+	static readonly string[] TutorialPages = { "tutorial/page0", "tutorial/page1", "tutorial/page2" };
+
+	static PopUpType Pop(string name, PopUpDialogType type, params string[] pages)
+	{
+		return new PopUpType { popUpTypeName = name, popUpDialogType = type, popUpPath = pages, popUpMsg = name + " says hello", popUpSFX = "" };
+	}
+
+	// The pop-up pages under ui, named as the close animation looks them up, their types, the tutorial
+	// page prefabs and the story chain with its level-up dialogues (none for star level 2).
+	public static PopUpSystem PopUps(GameObject ui)
+	{
+		var pop = Fill(Host.Child(ui, "PopUp", typeof(PopUpSystem)).GetComponent<PopUpSystem>());
+		foreach (var (page, name) in new[] { (pop.tutorPage, "TutorialPage"), (pop.emmaPage, "EmmaPage"), (pop.oscarPage, "OscarPage"),
+			(pop.catLvUpPage, "CatLvUpPage"), (pop.starLvUpPage, "StarLvUpPage"), (pop.popUpMsgDialog, "PopUpPage"), (pop.loginFacebookDialog, "FacebookLoginPage") })
+		{ page.name = name; page.active = false; }
+		pop.popUpType = new[] {
+			Pop("MainScene", PopUpDialogType.Tutor, TutorialPages), Pop("popUpMsg", PopUpDialogType.PopUpMsg), Pop("CatLvUp", PopUpDialogType.CatLvUp),
+			Pop("StarLvUp", PopUpDialogType.StarLvUp), Pop("FirstQuest1", PopUpDialogType.Emma), Pop("FirstQuest2", PopUpDialogType.Oscar),
+			Pop("SixthQuest3", PopUpDialogType.Oscar), Pop("LoginFacebook", PopUpDialogType.FacebookLogin) };
+		foreach (string path in TutorialPages) Host.Prefab(path, path.Substring(9));
+		var story = Host.Child(ui, "Story", typeof(PopUpViewController)).GetComponent<PopUpViewController>();
+		story.catLvUpDialogues = Enumerable.Range(0, 6).Select(i => "Cat Lv " + i).ToList();
+		story.starLvUpDialogues = Enumerable.Range(0, 6).Select(i => i == 2 ? "" : "Star Lv " + i).ToList();
+		return pop;
+	}
 
 	static void Asset(string path, GameObject go) { Resources.Add(path, go); go.active = true; }
 

@@ -155,6 +155,17 @@ public class MainSceneTests
 	}
 
 	[Fact]
+	public void APetInteractiveButtonHandsItsModeToThePet()
+	{
+		MainScene s = MainScene.Build();
+		Assert.True(MainScene.PetIdle());
+		var button = Host.Add<PetInteractiveBtn>("PetInteractiveBtn");
+		(button.pic, button.petGameModeState) = (s.interactive, PetGameModeState.Interactive);
+		button.SendMessage("FingerBegin", (FingerTouch)null);
+		Assert.Equal(PetGameModeState.Interactive, PetInteractiveController.GetCurrentPetGameMode());
+	}
+
+	[Fact]
 	public void AnItemAnimationFramesThePetEndsWithItsRewardAndGivesThePlayersCameraBackAlsoToAPauseSave()
 	{
 		MainScene s = MainScene.Build(null, x => GameData.CurrentPlayerData.defaultCamDistance = 13f);

@@ -94,7 +94,7 @@ public class OptionsTests
 		Host.Boot();
 		Engine.Pause(true);
 		Assert.Equal(2, NotificationController.Scheduled.Count);
-		Assert.Equal((100 - GameData.CurrentPlayerData.energy) * 60, NotificationController.Scheduled[0].Seconds);
+		Assert.Equal((100 - GameData.CurrentPlayerData.energy) * 120, NotificationController.Scheduled[0].Seconds);   // 1 energy per 120 s
 		Engine.Pause(false);
 		Assert.Empty(NotificationController.Scheduled);
 
@@ -158,5 +158,6 @@ public class OptionsTests
 		GameData.CurrentPlayerData.coins = 777;
 		EtceteraAndroidManager.RaiseAlertButtonClicked("Quit");
 		Assert.Contains("<coins>777</coins>", File.ReadAllText(GameData.DocumentDirectory() + "playerData.xml"));
+		Assert.Equal(new[] { "EnergyRecoverNotification", "DailyNotification" }, NotificationController.Scheduled.Select(n => n.Id));
 	}
 }

@@ -12,14 +12,7 @@ public class ProfileTests
 	PopUpSystem pop;
 	MainScene s;
 
-	static readonly string[] TutorialPages = { "tutorial/page0", "tutorial/page1", "tutorial/page2" };
-
-	static PopUpType Pop(string name, PopUpDialogType type, params string[] pages)
-	{
-		return new PopUpType { popUpTypeName = name, popUpDialogType = type, popUpPath = pages, popUpMsg = name + " says hello", popUpSFX = "" };
-	}
-
-	// The main scene plus the profile page, the scrolling lists, the pop-up pages and the story chain.
+	// The main scene plus the profile page, the scrolling lists and the pop-ups.
 	void Build(Action<PlayerData, PetData> data = null, Action<GameObject> more = null)
 	{
 		s = MainScene.Build(null, m =>
@@ -44,18 +37,7 @@ public class ProfileTests
 			Row<AchievementInfo>(lists.achievementBtnPath);
 			Row<CollectionInfo>(lists.collectionInfoPath);
 
-			pop = MainScene.Fill(Host.Child(ui, "PopUp", typeof(PopUpSystem)).GetComponent<PopUpSystem>());
-			foreach (var (page, name) in new[] { (pop.tutorPage, "TutorialPage"), (pop.emmaPage, "EmmaPage"), (pop.oscarPage, "OscarPage"),
-				(pop.catLvUpPage, "CatLvUpPage"), (pop.starLvUpPage, "StarLvUpPage"), (pop.popUpMsgDialog, "PopUpPage"), (pop.loginFacebookDialog, "FacebookLoginPage") })
-			{ page.name = name; page.active = false; }
-			pop.popUpType = new[] {
-				Pop("MainScene", PopUpDialogType.Tutor, TutorialPages), Pop("popUpMsg", PopUpDialogType.PopUpMsg), Pop("CatLvUp", PopUpDialogType.CatLvUp),
-				Pop("StarLvUp", PopUpDialogType.StarLvUp), Pop("FirstQuest1", PopUpDialogType.Emma), Pop("FirstQuest2", PopUpDialogType.Oscar),
-				Pop("SixthQuest3", PopUpDialogType.Oscar), Pop("LoginFacebook", PopUpDialogType.FacebookLogin) };
-			foreach (string path in TutorialPages) Host.Prefab(path, path.Substring(9));
-			var story = Host.Child(ui, "Story", typeof(PopUpViewController)).GetComponent<PopUpViewController>();
-			story.catLvUpDialogues = Enumerable.Range(0, 6).Select(i => "Cat Lv " + i).ToList();
-			story.starLvUpDialogues = Enumerable.Range(0, 6).Select(i => i == 2 ? "" : "Star Lv " + i).ToList();
+			pop = MainScene.PopUps(ui);
 			more?.Invoke(ui);
 		});
 		Engine.Step();
@@ -98,9 +80,9 @@ public class ProfileTests
 		Press(btn);
 		Assert.True(Open("AchievementDialog") && MainSceneController.CurrentGameState == GameState.InRankPage);
 		var rows = lists.content.GetComponentsInChildren<AchievementInfo>(true);
-		Assert.Equal(new[] { "New Owner", "Rising Star", "Show Pro" }, rows.Select(r => r.achievementNamText.text));
-		Assert.Equal(new[] { "Unlocked", "Unlocked", "Unlock at Lv 3" }, rows.Select(r => r.unlockLvText.text));
-		Assert.Equal(new[] { "unlocked", "unlocked", "locked" }, rows.Select(r => r.unlockIconRen.material.mainTexture.name));
+		Assert.Equal(new[] { "New Owner", "Rising Star", "Show Pro", "Show Star", "Champion" }, rows.Select(r => r.achievementNamText.text));
+		Assert.Equal(new[] { "Unlocked", "Unlocked", "Unlock at Lv 3", "Unlock at Lv 4", "Unlock at Lv 5" }, rows.Select(r => r.unlockLvText.text));
+		Assert.Equal(new[] { "unlocked", "unlocked", "locked", "locked", "locked" }, rows.Select(r => r.unlockIconRen.material.mainTexture.name));
 
 		btn.petInfoBtnType = PetInfoBtnType.CloseAchievement;
 		Press(btn);
@@ -122,6 +104,10 @@ public class ProfileTests
 		Engine.RunSeconds(2.2f);
 		Assert.False(Open("ProfileDialog") || Open("CollectionDialog"));
 		Assert.Equal(GameState.InGameMode, MainSceneController.CurrentGameState);
+
+		GameData.CurrentPlayerData.playerLv = 4;
+		Press(profile);
+		Assert.Equal("Show Star", info.petRankingText.text);
 	}
 
 	// level-ups

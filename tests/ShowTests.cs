@@ -437,9 +437,10 @@ public class ShowTests
 	}
 
 	[Fact]
-	public void RunwayPausesResumesAndQuits()
+	public void RunwayPausesResumesAndQuitsGivingBackThePlayersSoundSwitch()
 	{
-		Runway r = EnterRunway(1);
+		Runway r = EnterRunway(1);   // the main scene's sound is off; the show switches it on
+		Assert.True(AudioController.GetAudioController().isSoundOn);
 		Engine.RunSeconds(1f);
 		Press(r.options[0]);
 		Assert.True(r.game.pauseDialog.active);
@@ -448,8 +449,12 @@ public class ShowTests
 		Assert.False(r.game.pauseDialog.active);
 		Assert.Equal(1f, Time.timeScale);
 		Press(r.options[0]);
+		Engine.LevelLoading += level => { if (level == "bufferScene") Host.Add<BufferController>("Buffer"); };
 		Press(r.options[2]);
 		Assert.Equal(("QuitMini", "MainScene"), (GameController.PreviousScene, BufferController.nextScene));
 		Assert.Empty(GameData.CompFinishTimeData);
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainScene", 600));
+		Assert.False(AudioController.GetAudioController().isSoundOn);
+		Assert.Equal("0", PlayerPrefs.GetString("IsSoundOn"));
 	}
 }

@@ -72,8 +72,6 @@ public class GameController : MonoBehaviour {
 		
 		calPetAge();
 		
-		registerAlertListener();
-		
 		AddEnergyRecoverInOffline();
 		
 		startCountAddEnergy();
@@ -999,7 +997,7 @@ public class GameController : MonoBehaviour {
 		if(!NotificationViewController.IsNotificationOn())
 			return;
 		
-		int n = (100 - GameData.CurrentPlayerData.energy) * 60;
+		int n = (int)Mathf.Ceil((100 - GameData.CurrentPlayerData.energy) / (float)addEnergyPerTime) * perEnergyIncreaseSeconds;
 		int sec = 88640;
 		if(n <= 900)
 			n = 900;

@@ -122,8 +122,8 @@ public class MiniGameController : MonoBehaviour
 		
 		genEnv();
 		
-		// The player's audio settings are saved so closeDialog can switch back whatever is forced
-		// on here.
+		// The player's audio settings are saved so restoreAudioSwitch can switch back whatever is
+		// forced on here.
 		_isSwitchOnBGM = AudioController.GetAudioController().isMusicOn;
 		_isSwitchOnSFX = AudioController.GetAudioController().isSoundOn;
 		
@@ -700,7 +700,12 @@ public class MiniGameController : MonoBehaviour
         	GameController.MiniGameToMainScene();
 		}
 		
-		// Undoes the forced audio switch from init.
+		restoreAudioSwitch();
+    }
+
+	// Undoes the forced audio switch from init.
+	void restoreAudioSwitch()
+	{
 		if (_isSwitchOnBGM == false)
 		{
 			AudioController.ToggleMusic();
@@ -868,6 +873,7 @@ public class MiniGameController : MonoBehaviour
 		case MiniGameOptionsBtnType.Quit:
 			pauseDialog.SetActiveRecursively(false);
 			GameController.QuitMiniGameToMain();
+			restoreAudioSwitch();
 			break;
 		}
 	}

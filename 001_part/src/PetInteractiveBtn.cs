@@ -5,9 +5,6 @@ public class PetInteractiveBtn : GUI3D
 	public PetInteractiveController pic;
 	public PetGameModeState	petGameModeState;
 	
-	/// <summary>
-	/// Touch only logs; the pic and petGameModeState fields are not read here.
-	/// </summary>
 	private void FingerBegin( FingerTouch fingerTouch )
 	{
 		ClickButton();
@@ -16,5 +13,6 @@ public class PetInteractiveBtn : GUI3D
 	private void ClickButton()
 	{
 		Debug.Log( "clicked" );
+		pic.changePetGameState( petGameModeState );
 	}
 }

@@ -447,6 +447,7 @@ public class PopUpSystem : MonoBehaviour
     /// </summary>
     void closeDialog(GameObject dialog)
     {
+        string closedType = _currentClosingDialog;
         switch (dialog.name)
         {
             case "TutorialPage":
@@ -479,15 +480,15 @@ public class PopUpSystem : MonoBehaviour
 
         }
 
-        // OnClosePopUpDialog receives the current type, so listeners can chain the next pop-up.
-        if (openedPopUpDialog.Contains(CurrentPopUpType))
+        // OnClosePopUpDialog receives the type that closed, so listeners can chain the next pop-up.
+        if (openedPopUpDialog.Contains(closedType))
         {
-            openedPopUpDialog.Remove(CurrentPopUpType);
+            openedPopUpDialog.Remove(closedType);
         }
 
         if (OnClosePopUpDialog != null)
         {
-            OnClosePopUpDialog.Invoke(CurrentPopUpType);
+            OnClosePopUpDialog.Invoke(closedType);
         }
     }
 
