@@ -273,22 +273,21 @@ public class CareTests
 			Host.Child(m.root, "AskForLoginFB", typeof(AskForLoginFB));
 			(GameData.CurrentPetData.beautyLv, GameData.CurrentPetData.beautyExp) = (2, 20);
 		});
-		Action close = () => { PopUpSystem.ClickedBtn(PopUpBtnType.Close); Engine.RunSeconds(0.3f); };
 
 		SocialNetworkingController.LoginSucceeds = true;
 		AskForLoginFB.OpenAskForLoginFBDialog();
 		PopUpSystem.ClickedBtn(PopUpBtnType.LoginFaceBook);
 		Engine.RunSeconds(0.3f);
 		Assert.True(pop.popUpMsgDialog.active && !pop.loginFacebookDialog.active);
-		close();
+		MainScene.ClosePopUp();
 		Assert.False(PopUpSystem.HaveOpenPopUpDialog());
 
 		GameController.SetBeautyExp(40);
 		s.notice.clickedBtn(NoticeDialogBtnType.CloseBeautyLvUpDialog);
 		Assert.True(pop.starLvUpPage.active);
-		close();
+		MainScene.ClosePopUp();
 		Assert.True(pop.popUpMsgDialog.active);
-		close();
+		MainScene.ClosePopUp();
 		Assert.False(PopUpSystem.HaveOpenPopUpDialog());
 		Press(s, GameViewBtnType.Feed);
 		Assert.True(DialogController.IsDialogOpened("FoodDialog"));

@@ -159,6 +159,9 @@ public class MainScene
 		return pop;
 	}
 
+	// The open pop-up's close button, then its close bounce.
+	public static void ClosePopUp() { PopUpSystem.ClickedBtn(PopUpBtnType.Close); Engine.RunSeconds(0.3f); }
+
 	static void Asset(string path, GameObject go) { Resources.Add(path, go); go.active = true; }
 
 	static GameObject Tree(string name, params Type[] types)

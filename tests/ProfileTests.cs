@@ -239,8 +239,6 @@ public class ProfileTests
 		Assert.Equal(0, pop.tutorPage.transform.childCount);
 	}
 
-	void ClosePopUp() { PopUpSystem.ClickedBtn(PopUpBtnType.Close); Engine.RunSeconds(0.3f); }
-
 	[Fact]
 	public void TheFirstMainSceneTellsTheFirstQuestStoryOnceAndEndsInTheQuestDialog()
 	{
@@ -259,10 +257,10 @@ public class ProfileTests
 		Assert.Equal(TextUtils.WordWrap("FirstQuest1 says hello", 30), pop.emmaText.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("newPlayer"));
 
-		ClosePopUp();
+		MainScene.ClosePopUp();
 		Assert.False(pop.emmaPage.active);
 		Assert.True(pop.oscarPage.active);
-		ClosePopUp();
+		MainScene.ClosePopUp();
 		Assert.False(pop.oscarPage.active);
 		Assert.True(QuestViewController.HaveOpenQuestDialog());
 
@@ -278,7 +276,7 @@ public class ProfileTests
 		Build();
 		Assert.Equal(0, PlayerPrefs.GetInt("canShowAd"));
 		PopUpSystem.StartPopUp("SixthQuest3");
-		ClosePopUp();
+		MainScene.ClosePopUp();
 		Assert.Equal(1, PlayerPrefs.GetInt("canShowAd"));
 
 		SocialNetworkingController.LoginSucceeds = true;
