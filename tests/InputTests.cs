@@ -65,6 +65,17 @@ public class InputTests
 	}
 
 	[Fact]
+	public void AManagerMadeFromItsPrefabWithoutACameraHandlesTouchesThroughTheMainCamera()
+	{
+		Host.Fresh();
+		Host.Add<Camera>("Main Camera").tag = "MainCamera";
+		Host.Prefab(FingerManager.DefaultResourcesPath, "fingerManager", typeof(FingerManager));
+		FingerManager fm = FingerManager.CreateInstance();
+		Step(T(P.Began, 10, 10));
+		Assert.Single(fm.fingers);
+	}
+
+	[Fact]
 	public void ImageButtonSwellsWhileHeldActsOnReleaseAndNotOnCancel()
 	{
 		Host.Fresh();
@@ -101,7 +112,9 @@ public class InputTests
 		go.active = false;
 		go.AddComponent<Renderer>().material.color = new Color(1f, 0.8f, 0.6f, 1f);
 		var btn = go.AddComponent<GUI3DButton>();
+		go.transform.localPosition = new Vector3(3f, 0f, 0f);
 		go.active = true;
+		Assert.Equal(3f * (1024f / 768f) / (3f / 2f), go.transform.localPosition.x, 4);   // fitted to the 4:3 screen
 
 		Host.Tap(btn);
 		go.SendMessage("FingerCancel");
@@ -138,9 +151,9 @@ public class InputTests
 		TouchOrbit orbit = BuildOrbit(Mode.Rotate, Mode.Zoom, Mode.Pan);
 		orbit.zoomSensitivity = 100f;
 		Step(T(P.Began, 100, 100));
-		Step(T(P.Moved, 103, 110, 0, 0.02f, 0.01f));   // under 5 px across: no turn
+		Step(T(P.Moved, 103, 102, 0, 0.02f, 0.01f));   // under 5 px either way: no turn
 		Assert.Equal(0f, orbit.x);
-		Step(T(P.Moved, 110, 110, 0, 0.02f, 0.01f));
+		Step(T(P.Moved, 110, 100, 0, 0.02f, 0.01f));   // straight across turns
 		Assert.Equal(5f, orbit.x, 3);
 		Assert.Equal(-1.2f, orbit.y, 3);
 		Step(T(P.Moved, 300, 300, 0, 1f, 0f));

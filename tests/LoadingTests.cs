@@ -33,6 +33,20 @@ public class LoadingTests
 	}
 
 	[Fact]
+	public void ALoaderWithoutTheTitleOverlayStillLoadsTheLevel()
+	{
+		Host.Fresh();
+		var loader = new GameObject("LoadScene");
+		loader.active = false;
+		LoadScene ls = loader.AddComponent<LoadScene>();
+		ls.loadingTips = new LoadScene.LoadingTip[0];
+		ls.loadingIcon = new Texture2D(64, 64);
+		loader.active = true;
+		LoadScene.LoadLevel("MainScene");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "MainScene"));
+	}
+
+	[Fact]
 	public void PlainFadeInAfterALoadDoesNotLoadTheLevelAgain()
 	{
 		Host.Boot();

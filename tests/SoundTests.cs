@@ -28,6 +28,10 @@ public class SoundTests
 		Assert.Equal(2, AudioController.GetSFXAudioSource().played.Count);
 		AudioController.ToggleSound();
 		Assert.Equal(0.6f, AudioController.GetSFXAudioSource().volume);
+		AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);   // heard at the SFX volume, once
+		Assert.Equal(0.6f, AudioController.GetSFXAudioSource().oneShotVolume, 4);
+		AudioController.PlayOneShot(a.SFXs[3], 0.5f);
+		Assert.Equal(0.3f, AudioController.GetSFXAudioSource().oneShotVolume, 4);
 		Assert.Equal("1", PlayerPrefs.GetString("IsSoundOn"));
 	}
 

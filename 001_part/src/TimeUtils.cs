@@ -70,8 +70,8 @@ public static class TimeUtils
         string timeString = string.Empty;
         if( seconds >= hourSeconds)
         {
-            // Integer division runs first, so this rounds down, not up: 5400 gives 1.
-            time = (int)Mathf.Ceil(seconds/hourSeconds);
+            // Rounds up: 5400 gives 2.
+            time = (int)Mathf.Ceil(seconds/(float)hourSeconds);
             if(time > 1)
             {
                 prefix = "Hours";

@@ -18,6 +18,7 @@ public class TouchTarget : GUI3D
 	
 	void Awake()
 	{
+		base.Awake();
 		addListener();
 	}
 	

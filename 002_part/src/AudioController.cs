@@ -204,7 +204,7 @@ public class AudioController : MonoBehaviour
 	public static void PlayOneShot(int index) {
         if (GetAudioController().SFXs != null && GetAudioController().isSoundOn)
         {
-            GetSFXAudioSource().PlayOneShot(GetAudioController().SFXs[index], GetSFXAudioSource().volume);			
+            GetSFXAudioSource().PlayOneShot(GetAudioController().SFXs[index]);			
 		}
 	}
 
@@ -225,28 +225,25 @@ public class AudioController : MonoBehaviour
         }
     }
 	
-	/// <summary>
-	/// The SFX volume is passed as the volume and scaled by it again below, so 0.5 plays at 0.25.
-	/// </summary>
 	public static void PlayOneShot(AudioClip ac) {
 		if (GetAudioController().isSoundOn){
-			PlayOneShot(ac, GetSFXAudioSource().volume);						
+			PlayOneShot(ac, 1f);						
 		}
 	}
 	
 	/// <summary>
-	/// The given volume is scaled by the shared SFX volume: 0.8 at an SFX volume of 0.5 plays at
-	/// 0.4.
+	/// The given volume is scaled by the shared SFX volume (the SFX source's own, as PlayOneShot
+	/// applies it): 0.8 at an SFX volume of 0.5 plays at 0.4.
 	/// </summary>
 	public static void PlayOneShot(AudioClip ac, float volume) {
 		if (GetAudioController().isSoundOn) {
-			GetSFXAudioSource().PlayOneShot(ac, volume * GetSFXAudioSource().volume);						
+			GetSFXAudioSource().PlayOneShot(ac, volume);						
 		}			
 	}
 	
 	public static void PlayOneShot(AudioSource audioSource) {
 		if (GetAudioController().isSoundOn) {			
-			audioSource.PlayOneShot(audioSource.clip, audioSource.volume * GetSFXAudioSource().volume);									
+			audioSource.PlayOneShot(audioSource.clip, GetSFXAudioSource().volume);									
 		}
 	}
 	
@@ -258,7 +255,7 @@ public class AudioController : MonoBehaviour
 	
 	public static void PlayOneShot(AudioSource audioSource, AudioClip ac) {
 		if (GetAudioController().isSoundOn) {
-			audioSource.PlayOneShot(ac, audioSource.volume * GetSFXAudioSource().volume);						
+			audioSource.PlayOneShot(ac, GetSFXAudioSource().volume);						
 		}
 	}
 	

@@ -126,9 +126,12 @@ public class FingerManager : MonoBehaviour
 	{
 		GameObject _obj= (GameObject)GameObject.Instantiate(Resources.Load(DefaultResourcesPath));
 		
-		FingerManager script=_obj.GetComponent<FingerManager>();
+		// Awake destroys the new copy while another manager exists; that one is handed back instead.
+		FingerManager script=_obj ? _obj.GetComponent<FingerManager>() : (FingerManager)FindObjectOfType(typeof(FingerManager));
 		
-		script.cam=cam;
+		// Without a camera the one Awake took from Camera.main stays.
+		if(cam)
+			script.cam=cam;
 		
 		return script;
 		

@@ -20,7 +20,7 @@ public class GUI3D : MonoBehaviour {
 	float _newHeightRatio = 0.0f;
 	bool _isStand = false;
 	
-	void Awake()
+	protected void Awake()
 	{
 		if (CurrentPlatformSetting.currentPlatform == Platform.IPad || CurrentPlatformSetting.currentPlatform == Platform.IPhone3GS)
 		{

@@ -42,6 +42,7 @@ public class GUI3DButton : GUI3D
 	
 	protected void Awake()
 	{
+		base.Awake();
 		this.canChangeColor = this.renderer.material.HasProperty("_Color");
 			
 		if (this.canChangeColor) {

@@ -168,7 +168,7 @@ public class LoadScene : MonoBehaviour {
 			}
 			
 			// Text
-			GUI.Label(new Rect( Mathf.Min(x, Screen.width-70), Screen.height-55, w, 50), loadingText, tipText_guiStyle);
+			GUI.Label(new Rect( Mathf.Min(x, Screen.width-70), Screen.height-55, w, 50), loadingText, loadingText_guiStyle);
 		}
 	}
 	#endregion
@@ -237,7 +237,8 @@ public class LoadScene : MonoBehaviour {
 			LoadLevelStart();
 		}
 		
-		titleScreen.loadScene();
+		if(titleScreen)
+			titleScreen.loadScene();
 		
 		// Writes into the shared hash; the level name stays until FadeInTransition clears it.
 		Hashtable valueHash = _fadeInValueHash;

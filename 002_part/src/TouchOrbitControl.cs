@@ -118,9 +118,9 @@ public class TouchOrbitControl : UIViewController
 				
 				break;
 			case ManiputeMode.Rotate:
-				// Rotation waits until the finger has travelled ignoreRotateFactor pixels on both
-				// axes from its start.
-				if(Mathf.Abs(_startTouchPoint.x - _currentTouchPoint.x) < ignoreRotateFactor || Mathf.Abs(_startTouchPoint.y - _currentTouchPoint.y) < ignoreRotateFactor)
+				// Rotation waits until the finger has travelled ignoreRotateFactor pixels on either
+				// axis from its start.
+				if(Mathf.Abs(_startTouchPoint.x - _currentTouchPoint.x) < ignoreRotateFactor && Mathf.Abs(_startTouchPoint.y - _currentTouchPoint.y) < ignoreRotateFactor)
 					return;
 				
 				_to.computeXY(touch.deltaPosition.x, touch.deltaPosition.y);

@@ -138,14 +138,16 @@ namespace UnityEngine
 		public float volume = 1f, pitch = 1f;
 		public bool loop;
 		public bool isPlaying { get; private set; }
-		// The clips played, newest last (nothing is heard).
+		// The clips played, newest last, and the volume of the last one-shot, this source's times
+		// its scale (nothing is heard).
 		public readonly List<AudioClip> played = new List<AudioClip>();
+		public float oneShotVolume;
 
 		public void Play() { isPlaying = clip != null; if (clip != null) played.Add(clip); }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { played.Add(c); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { played.Add(c); }
+		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { played.Add(c); oneShotVolume = volume * volumeScale; }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
 	}
