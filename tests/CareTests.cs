@@ -236,8 +236,8 @@ public class CareTests
 	{
 		MainScene s = Scene();
 		BubbleController bubble = UnityEngine.Object.FindObjectOfType(typeof(BubbleController)) as BubbleController;
-		GameData.CurrentPetData.happiness = 100;    // food 40 is due, and the shop (default items cost
-		GameData.CurrentPlayerData.energy = 0;      // nothing); no energy to train or show
+		GameData.CurrentPetData.happiness = 100;    // food 40 is due, and the shop (200 coins buy a
+		GameData.CurrentPlayerData.energy = 0;      // level-1 item); no energy to train or show
 		Engine.RunSeconds(bubble.genBubbleSec - 1);
 		Assert.Null(ShownBubble(s));
 		Engine.RunSeconds(1.1f);
@@ -259,6 +259,13 @@ public class CareTests
 		Assert.Null(ShownBubble(s));
 		Engine.RunSeconds(bubble.genBubbleSec + 0.1f);
 		Assert.NotNull(ShownBubble(s));
+
+		// Nothing due and no unowned item affordable (level 1's cost 40 coins and up): the draw ends
+		// (on a task, so a hang fails) and the bubble goes.
+		(GameData.CurrentPetData.food, GameData.CurrentPlayerData.energy, GameData.CurrentPlayerData.coins) = (100, 0, 39);
+		Assert.True(System.Threading.Tasks.Task.Run(bubble.updateBubbleIcon).Wait(5000));
+		Engine.Step();
+		Assert.Null(ShownBubble(s));
 	}
 
 	// A pop-up opened while another closes (a star level's reward, the Facebook thank-you) leaves

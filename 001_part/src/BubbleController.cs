@@ -79,9 +79,9 @@ public class BubbleController : MonoBehaviour {
 	
 		bool finish = false;
 		Texture bubbleTex = null;
-		// Draws at random until a task qualifies; if none does, this never finishes and the frame
-		// hangs. Type 4 is never picked.
-		while(!finish){
+		// Draws at random until a task qualifies; with none due, no icon is drawn and the bubble is
+		// taken down. Type 4 is never picked.
+		while(!finish && (feed<feedTarget || happy<happyTarget || energy>5 || checkTheItemCanBuySmallestPrice())){
 			// Int Random.Range excludes the upper end, so ran is 0 to 5.
 			int ran = Random.Range(0,6);
 			currentBubbleType = ran;
@@ -135,6 +135,9 @@ public class BubbleController : MonoBehaviour {
 			default:{finish = false;}break;
 			}
 		}	
+		if(!finish && genedBubble != null){
+			Destroy(genedBubble);
+		}
 			
 		if(genedBubble != null){
 			BubbleInfo bubbleInfo = genedBubble.GetComponent<BubbleInfo>();
@@ -144,18 +147,18 @@ public class BubbleController : MonoBehaviour {
 	
 	public bool checkTheItemCanBuySmallestPrice(){
 		PlayerData pd = GameData.CurrentPlayerData;
+		availableShopListDatas.Clear();
 		foreach(KeyValuePair<string, List<string>> assetData in GameData.PetAssetDatas){
 			if(pd.playerLv >= GameData.GenericItemDatas[assetData.Key].unlockLevel){
-				// Items count as unowned unless they are both a dress item and a toy.
-				if(!GameData.OwnedDressItem.Contains(assetData.Key) || !GameData.OwnedToys.Contains(assetData.Key)){
+				// Items owned as a dress item or as a toy are left out.
+				if(!GameData.OwnedDressItem.Contains(assetData.Key) && !GameData.OwnedToys.Contains(assetData.Key)){
 					if(!availableShopListDatas.ContainsKey(assetData.Key)){
 						availableShopListDatas.Add(assetData.Key, GameData.GenericItemDatas[assetData.Key]);
 					}
 				}
 			}
 		}	
-		// Zero means no price found yet; with no item of a currency, its minimum stays 0 and any
-		// balance passes the check.
+		// Zero means no price found yet; a currency with no item stays 0 and passes no check.
 		int smallestCoinPrice = 0;
 		int smallestPremiumCoinPrice = 0;
 		foreach(KeyValuePair<string, GenericItemData> gid in availableShopListDatas){
@@ -176,7 +179,7 @@ public class BubbleController : MonoBehaviour {
 			}
 		}
 		//check if have enough money
-		if(GameData.CurrentPlayerData.coins >= smallestCoinPrice || GameData.CurrentPlayerData.premiumCoins >= smallestPremiumCoinPrice){
+		if((smallestCoinPrice != 0 && GameData.CurrentPlayerData.coins >= smallestCoinPrice) || (smallestPremiumCoinPrice != 0 && GameData.CurrentPlayerData.premiumCoins >= smallestPremiumCoinPrice)){
 			return true;
 		}else{
 			return false;
