@@ -45,6 +45,14 @@ public class MainSceneTests
 		Assert.True(old == null);
 		Assert.NotNull(s.petSize.genedPet);
 		Assert.True(MainScene.PetIdle());
+
+		// Changed while idling or asleep on its own, the pet goes on to its next behaviour.
+		Random.InitState(1);
+		MainScene.Press(s, GameViewBtnType.LeaveGameMode);
+		Assert.True(Engine.RunUntil(() => s.pet.currentPetBehaviour == PetBehaviour.Idle || s.pet.currentPetBehaviour == PetBehaviour.Sleep, 9000));
+		PetBehaviour was = s.pet.currentPetBehaviour;
+		change.SendMessage("FingerBegin", new FingerTouch(Vector3.zero, Vector2.zero));
+		Assert.True(Engine.RunUntil(() => s.pet.currentPetBehaviour != was, 1200));
 	}
 
 	[Fact]

@@ -91,8 +91,8 @@ public class PetBehaviourController : MonoBehaviour
     }
 
     /// <summary>
-    /// While a pet change is in progress, the state reset is skipped and the agent is only
-    /// re-enabled.
+    /// At the end of a pet change, the state reset is skipped: the agent is re-enabled and the
+    /// current behaviour restarted, so its timer that changePet stopped runs again.
     /// </summary>
     public void init()
     {
@@ -105,6 +105,11 @@ public class PetBehaviourController : MonoBehaviour
             changePetBehaviours(PetBehaviour.Walk);
             changePetState(PetState.OwnBehaviourMode);
         }
+        else
+        {
+            changePetBehaviours(currentPetBehaviour);
+        }
+        _isChangingPet = false;
     }
 
     /// <summary>
@@ -1050,7 +1055,8 @@ public class PetBehaviourController : MonoBehaviour
 
         PetInteractiveController.UpdateCamPositionAndAngle(camDistance);
 
-        // Plays the shop clip, but toHappyMode then immediately starts happy0 over it.
+        // Shop clips are flagged needCompleteAnimation, so happy0 from toHappyMode waits in the
+        // queue until the shop clip ends.
         playAnimation(nameInList, true);
 
         toHappyMode();
