@@ -246,12 +246,13 @@ public class AnimationController : MonoBehaviour
 	
 	//turn off bundled animation
 	void disableBundleItem(string animationName){
-		// The argument is ignored; it always clears the props of preivousAnimation, once per item
-		// in currentPlayingClips.
+		// The argument is ignored; it always clears the props of preivousAnimation, once, and stops
+		// its particle coroutines that have not ended.
 		if(currentPlayingClips.Count<1){
 			return;
 		}
-		for(int i = 0;i<currentPlayingClips.Count;i++){
+		StopCoroutine("playParticleAnimation");
+		for(int i = 0;i<1;i++){
 			// An empty preivousAnimation (nothing played yet) is skipped by checkBundleAnimation.
 			if(checkBundleAnimation(preivousAnimation)){
 				int count = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource.Length;
@@ -305,9 +306,8 @@ public class AnimationController : MonoBehaviour
 			ps[i].enableEmission = true;
 			ps[i].Play();
 		}
-		// The end frame is waited for after the start delay, so emission lasts endTime seconds
-		// past start, not until endTime itself.
-		yield return new WaitForSeconds(endTime);
+		// The end frame is counted from the clip's start, like the start frame.
+		yield return new WaitForSeconds(endTime - startTime);
 		for(int i = 0;i<ps.Length;i++){
 			ps[i].enableEmission = false;
 		}

@@ -54,6 +54,7 @@ public class MiniGameCatMoveController : MonoBehaviour
 		
 		if (previousAnimationName == name)
 		{
+			_isPosing = false;
 			minigameController.finishedCurrentStage();
 		}
 	}

@@ -60,9 +60,9 @@ public class PetHappyEffController : MonoBehaviour
 	public void updateIconPosition()
 	{
 		int total	= genedIcon.Count;
-		// Centres the row; for 3 icons with spacing 0.2, fistPos is 0.4*... = 0.133 and the icons
-		// sit at 0.133, -0.067, -0.267.
-		float fistPos	= ( iconDistance * ( total - 1 ) ) / total;
+		// Centres the row; for 3 icons with spacing 0.2, fistPos is 0.4/2 = 0.2 and the icons sit at
+		// 0.2, 0, -0.2.
+		float fistPos	= ( iconDistance * ( total - 1 ) ) / 2;
 		for ( int i = 0; i < total; i++ )
 		{
 			Vector3 v	= genedIcon[i].transform.localPosition;

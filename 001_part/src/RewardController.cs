@@ -49,9 +49,9 @@ public class RewardController : MonoBehaviour {
 			RewardBtnInfo rbi = go.GetComponent<RewardBtnInfo>();
 			rbi.initCoin(this);
 			
-			// The integer Random.Range excludes its upper bound, so these values are only -1 or 0.
-			int randomXPower = Random.Range(-1,1);
-			int randomZPower = Random.Range(-1,1);
+			// The integer Random.Range excludes its upper bound, so these values are -1, 0 or 1.
+			int randomXPower = Random.Range(-1,2);
+			int randomZPower = Random.Range(-1,2);
 			Vector3 randomPop = new Vector3(randomXPower, YPower, randomZPower);
 			go.rigidbody.AddForce(randomPop);
 			_currentGenCoin ++;
