@@ -252,37 +252,35 @@ public class AnimationController : MonoBehaviour
 			return;
 		}
 		StopCoroutine("playParticleAnimation");
-		for(int i = 0;i<1;i++){
-			// An empty preivousAnimation (nothing played yet) is skipped by checkBundleAnimation.
-			if(checkBundleAnimation(preivousAnimation)){
-				int count = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource.Length;
-				for(int j = 0;j<count;j++){
-					//hide extra game object
-					GameObject go = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource[j].bundledAnimationObject;
-					if(go != null){
-						go.animation.Stop();
-						go.animation.Rewind();
-						BundledAnimationSource bunAni = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource[j];
-						// needHideObject wins over useCallBack; an object that is hidden gets no
-						// OnBundleAnimationFinished message.
-						if(bunAni.needHideObject){
-							go.SetActiveRecursively(false);
-						}else if(bunAni.useCallBack){
-							//send message back if needed
-							go.SendMessage("OnBundleAnimationFinished");
+		// An empty preivousAnimation (nothing played yet) is skipped by checkBundleAnimation.
+		if(checkBundleAnimation(preivousAnimation)){
+			int count = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource.Length;
+			for(int j = 0;j<count;j++){
+				//hide extra game object
+				GameObject go = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource[j].bundledAnimationObject;
+				if(go != null){
+					go.animation.Stop();
+					go.animation.Rewind();
+					BundledAnimationSource bunAni = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource[j];
+					// needHideObject wins over useCallBack; an object that is hidden gets no
+					// OnBundleAnimationFinished message.
+					if(bunAni.needHideObject){
+						go.SetActiveRecursively(false);
+					}else if(bunAni.useCallBack){
+						//send message back if needed
+						go.SendMessage("OnBundleAnimationFinished");
+					}
+				}
+				//hide particles animation
+				GameObject ps = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource[j].particlesName;
+				if(ps != null){
+					ParticleSystem[] pss = ps.gameObject.GetComponentsInChildren<ParticleSystem>();
+					if(pss.Length>=1){
+						for(int a = 0;a<pss.Length;a++){
+							pss[a].enableEmission = false;
 						}
 					}
-					//hide particles animation
-					GameObject ps = animationDataSource.primaryAnimationSource[preivousAnimation].bundledAnimationSource[j].particlesName;
-					if(ps != null){
-						ParticleSystem[] pss = ps.gameObject.GetComponentsInChildren<ParticleSystem>();
-						if(pss.Length>=1){
-							for(int a = 0;a<pss.Length;a++){
-								pss[a].enableEmission = false;
-							}
-						}
-					}					
-				}
+				}					
 			}
 		}
 	}
