@@ -298,6 +298,10 @@ public class ProfileTests
 		int yes = 0, no = 0;
 		var ok = Btn<ConfirmDialgoBtn>(b => { b.confirmDialogController = s.confirm; b.isConfirm = true; });
 		var cancel = Btn<ConfirmDialgoBtn>(b => { b.confirmDialogController = s.confirm; b.isConfirm = false; });
+		Transform notice = s.dialogs.dialog.Single(d => d.name == "NoticeDialog").transform;
+		DialogController.OpenDialog("NoticeDialog");
+		DialogController.CloseAllDialog();    // before any close has bounced
+		Assert.Equal(Vector3.one, notice.localScale);
 
 		ConfirmDialogController.OpenConfirmDialogSet1("Sell", "Sell the hat?", "Yes", () => yes++, "No", () => no++);
 		Assert.True(Open("SysDialog"));
@@ -323,6 +327,16 @@ public class ProfileTests
 		Engine.RunSeconds(2.2f);
 		Assert.Equal((1, 1), (yes, no));
 		Assert.False(Open("Sys3Dialog"));
+
+		// Two dialogs of different sizes closing at once each come back to their own size.
+		notice.localScale = new Vector3(2f, 2f, 2f);
+		NoticeDialogController.OpenNoticeDialog("Energy", "Full", "OK");
+		ConfirmDialogController.OpenConfirmDialogSet1("Sell", "Sell the hat?", "Yes", () => yes++, "No", () => no++);
+		DialogController.CloseDialog("NoticeDialog");
+		Engine.RunSeconds(0.5f);
+		Press(cancel);
+		Engine.RunSeconds(2.2f);
+		Assert.Equal((new Vector3(2f, 2f, 2f), Vector3.one), (notice.localScale, sys.localScale));
 	}
 
 	[Fact]

@@ -116,19 +116,27 @@ public class DialogController : MonoBehaviour {
 		_currentClosingDialog = string.Empty;
 		
 		// Restores the scale saved at the start of the bounce, so the next open starts at normal
-		// size.
-		DialogType[dialog].transform.localScale = new Vector3(currentDialogOrgScale.x,currentDialogOrgScale.y,currentDialogOrgScale.z);
+		// size; a close without a bounce keeps the scale.
+		Vector3 currentDialogOrgScale;
+		if(dialogOrgScale.TryGetValue(dialog, out currentDialogOrgScale)){
+			DialogType[dialog].transform.localScale = new Vector3(currentDialogOrgScale.x,currentDialogOrgScale.y,currentDialogOrgScale.z);
+			dialogOrgScale.Remove(dialog);
+		}
 
 		DialogType[dialog].SetActiveRecursively(false);
 	}
 	
-	Vector3 currentDialogOrgScale;
+	Dictionary<string, Vector3> dialogOrgScale = new Dictionary<string, Vector3>();
 	string _currentClosingDialog;
 	
 	void closeDialogAnimationStart(string dialog)
 	{
-		// Saved once per close; a second dialog closing meanwhile overwrites it.
-		currentDialogOrgScale = DialogType[dialog].transform.localScale;
+		// Saved per dialog and kept while its bounce runs, so closes that overlap, or a close
+		// restarted mid-bounce, keep each dialog's own scale.
+		if(!dialogOrgScale.ContainsKey(dialog)){
+			dialogOrgScale.Add(dialog, DialogType[dialog].transform.localScale);
+		}
+		Vector3 currentDialogOrgScale = dialogOrgScale[dialog];
 		// Grows to 1.05x the scale over dialogBoundingTime, then closeDialogAnimationEnd shrinks
 		// it back; total close time is twice that, e.g. 2 s at the default 1.
 		iTween.ScaleTo(DialogType[dialog].gameObject, iTween.Hash( "x", currentDialogOrgScale.x * dialogScaleRatio.x,
@@ -143,6 +151,7 @@ public class DialogController : MonoBehaviour {
 	
 	void closeDialogAnimationEnd(string dialog)
 	{
+		Vector3 currentDialogOrgScale = dialogOrgScale[dialog];
 		iTween.ScaleTo(DialogType[dialog].gameObject, iTween.Hash("x", currentDialogOrgScale.x, 
 		                                                    "y", currentDialogOrgScale.y,
 		                                                    "islocal",true,
@@ -162,6 +171,8 @@ public class DialogController : MonoBehaviour {
 		// closeDialog removes the entry each pass, so the loop ends; these closes skip the
 		// animation.
 		while(currentOpenedDialog.Count > 0){
+			// A bounce still running is stopped, so it cannot close the dialog again later.
+			iTween.Stop(DialogType[currentOpenedDialog[0]]);
 			closeDialog(currentOpenedDialog[0]);
 		}
 	}
