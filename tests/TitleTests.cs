@@ -184,12 +184,23 @@ public class TitleTests
 	[Fact]
 	public void CancelStepsBackAPageAtATime()
 	{
-		Title();
+		TitleScreenController title = Title();
 		Tap("GameBtn");
 		Tap("SelectCatOK");
 		Tap("SelectSexOK");
 		Tap("NamingCancel");
 		Assert.True(Shown("SelectSexPage") && !Shown("InputNamePage"));
+		// Cancel with the keyboard up closes it and lowers the page; naming again reopens it.
+		Vector3 page = title.inputNamePage.transform.position;
+		Tap("SelectSexOK");
+		Engine.RunSeconds(1.5f);
+		Tap("NamingCancel");
+		Assert.False(KeyboardController.sharedInstance.isGettingInput);
+		Assert.Equal(page, title.inputNamePage.transform.position);
+		Tap("SelectSexOK");
+		Engine.RunSeconds(1.5f);
+		Assert.True(KeyboardController.sharedInstance.isGettingInput);
+		Tap("NamingCancel");
 		Tap("SelectSexCancel");
 		Assert.True(Shown("SelectCatPage") && !Shown("SelectSexPage"));
 		Tap("SelectCatCancel");

@@ -246,6 +246,7 @@ public class TitleScreenController : MonoBehaviour
 				// Cancel steps back one page in order: Naming to SelectSex, SelectSex to
 				// SelectCat, SelectCat to Title.
 				changeStage(TitleScreenState.SelectSex);
+				disableKeyboard();
 				enableInputNameDialog(false);
 				enableSelectSexDialog(true);
 				break;
