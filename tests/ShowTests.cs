@@ -403,6 +403,8 @@ public class ShowTests
 		Beat(r, "red", x => Mathf.Abs(x) < 0.3f);
 		Press(r.blue, 0);                                          // wrong colour: missed
 		Assert.Equal(new[] { 1, 2 }, combos);
+		r.eff.getCombo(12);
+		Assert.Equal("12", string.Concat(r.eff.textMeshObj.OrderBy(t => t.transform.localPosition.x).Select(t => t.GetComponent<TextMesh>().text)));
 
 		Assert.True(Engine.RunUntil(() => r.game.resultDialog.active, 900));
 		Assert.Equal(MiniGameState.Result, r.game.currentMiniGameState);

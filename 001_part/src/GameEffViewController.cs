@@ -212,11 +212,11 @@ public class GameEffViewController : MonoBehaviour {
 			}
 		}
 		
-		// Index 0 holds the units digit but sits leftmost, so digits are laid out in reverse of
-		// reading order.
+		// Index 0 sits leftmost, so it shows the most significant digit and the number reads left
+		// to right.
 		for(int k = 0; k < tLength; k++){
 			TextMesh tm = textMeshObj[k].GetComponent<TextMesh>();
-			tm.text = combos[k].ToString();
+			tm.text = combos[tLength - 1 - k].ToString();
 		}
 		// The ten banner plays once at exactly 10; fever starts from 20 while no banner is
 		// showing.
