@@ -134,6 +134,14 @@ public class CareTests
 		Assert.True(Engine.RunUntil(() => !DialogController.IsDialogOpened("FoodDialog"), 200));
 		Assert.Equal("CloseAds()", Muneris.Calls.Last());
 		Assert.Equal(GameViewMode.MainMenuDisplay, GameViewController.GetCurrentState());
+
+		// A page opened while the last one's list still closes keeps its list.
+		ScrollBarController bar = (ScrollBarController)UnityEngine.Object.FindObjectOfType(typeof(ScrollBarController));
+		Press(s, GameViewBtnType.Feed);
+		back.SendMessage("FingerEnd", Touch());
+		Press(s, GameViewBtnType.Play);
+		Engine.RunSeconds(2.5f);
+		Assert.True(DialogController.IsDialogOpened("PlayDialog") && bar.scrollBarObj.active);
 	}
 
 	[Fact]

@@ -16,6 +16,12 @@ public class ScrollBarController : MonoBehaviour {
 
 	public void callEnableScrollBar(bool b){
 		if(b){
+			// A show during the close animation stops it at the saved scale, so its end cannot
+			// hide the bar again.
+			if(_scaling){
+				iTween.Stop(gameObject);
+				gameObject.transform.localScale = gameObjectOrgScale;
+			}
 			enableScrollBar(true);
 		}
 		else{
