@@ -224,7 +224,7 @@ public class InputTests
 		lockBtn.displayState = Host.Add<TextMesh>("state");
 		var label = Host.Add<AlignWithMainCam>("label");
 		Engine.Step();
-		Assert.Equal("Off", lockBtn.displayState.text);
+		Assert.Equal("On", lockBtn.displayState.text);
 		lockBtn.SendMessage("FingerBegin", (FingerTouch)null);
 		Assert.False(lockBtn.toc.enabled);
 		lockBtn.SendMessage("FingerBegin", (FingerTouch)null);

@@ -51,7 +51,7 @@ public class QuestViewController : MonoBehaviour
 	/// </summary>
 	private static QuestViewController _Instance;
 	private Quest _currentQuest;
-	private Vector3 currentDialogOrgScale;
+	private Dictionary<string, Vector3> dialogOrgScale = new Dictionary<string, Vector3>();
 	private string _currentClosingDialog;
 	private bool _canClick = true;
 	private List<string> _openedDialog = new List<string>();
@@ -374,8 +374,8 @@ public class QuestViewController : MonoBehaviour
     
     _currentClosingDialog = s;
     
-    // Keeps the starting scale so the second tween can restore it exactly.
-    currentDialogOrgScale = go.transform.localScale;
+    // Keeps each dialog's starting scale so its second tween can restore it exactly.
+    Vector3 currentDialogOrgScale = dialogOrgScale[s] = go.transform.localScale;
     
     iTween.ScaleTo(go, iTween.Hash("x", currentDialogOrgScale.x * dialogScaleRatio.x, "y", currentDialogOrgScale.y * dialogScaleRatio.y, "islocal", true, "time", dialogBoundingTime, "easetype", iTween.EaseType.linear, "oncomplete", "endCloseDialogAnimation", "oncompletetarget", this.gameObject, "oncompleteparams", s));
   }
@@ -398,6 +398,7 @@ public class QuestViewController : MonoBehaviour
   	}
   	
     // tOF names the close method iTween calls by message on this object when the tween completes.
+    Vector3 currentDialogOrgScale = dialogOrgScale[s];
     iTween.ScaleTo(go, iTween.Hash("x", currentDialogOrgScale.x, "y", currentDialogOrgScale.y, "islocal", true, "time", dialogBoundingTime, "easetype", iTween.EaseType.linear, "oncomplete", tOF, "oncompletetarget", this.gameObject));
   }
   

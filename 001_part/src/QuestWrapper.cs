@@ -51,8 +51,8 @@ public class QuestWrapper : MonoBehaviour
 		
 		GameController.OnAddHungry -= onAddHungry;
 		GameController.OnAddHappiness -= onAddHappiness;
-		// OnShopLevelUp has no matching removal here.
 		GameController.OnBeautyLevelUp -= onBeautyLevelUp;
+		GameController.OnShopLevelUp -= onShopLevelUp;
 	}
 		
 	#region FInish Taks Callback

@@ -40,7 +40,7 @@ public class ScrollBarTouchControl : GUI3D {
 	}
 	
 	private void FingerCancel(){
-		scrollBar.endScrolling(lastClickStartPlace);
+		scrollBar.endScrolling(Vector3.zero);
 		lastClickStartPlace = Vector3.zero;
 	}
 }

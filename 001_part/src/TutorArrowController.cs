@@ -92,7 +92,7 @@ public class TutorArrowController : MonoBehaviour {
         arrowObj.transform.localPosition = Vector3.zero;
         TutorArrowInfo arrowObjInfo = arrowObj.GetComponent<TutorArrowInfo>();
         arrowObjInfo.bouncingIcon();
-        StartCoroutine(bouncingArrow());
+        StartCoroutine(bouncingArrow(arrowObj));
     }
 
     void destroyArrow(GameObject go) {
@@ -102,11 +102,12 @@ public class TutorArrowController : MonoBehaviour {
 
 
 
-    IEnumerator bouncingArrow()
+    IEnumerator bouncingArrow(GameObject go)
     {
-        // The arrow is removed after arrowBouncingTime seconds, 3 by default.
+        // The arrow is removed after arrowBouncingTime seconds, 3 by default; a newer arrow keeps
+        // its own time.
         yield return new WaitForSeconds(arrowBouncingTime);
-        destroyArrow(arrowObj);
+        destroyArrow(go);
     }
 
 

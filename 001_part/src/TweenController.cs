@@ -221,8 +221,12 @@ public class TweenController : MonoBehaviour {
 
 		}
 		
-		// Stops any tween still running on the object so a hide and a show cannot fight over it.
+		// Stops any tween still running on the object so a hide and a show cannot fight over it;
+		// a stopped tween sends no callback, so its throwaway controller is destroyed here.
 		iTween.Stop(te.mainObject);
+		foreach (TweenController stopped in FindObjectsOfType(typeof(TweenController)))
+			if (stopped.mainObject == te.mainObject) Destroy(stopped.gameObject);
+		tweenController.mainObject = te.mainObject;
 		if (tt == TweenType.MoveHide || tt ==TweenType.MoveDisplay) {
 			iTween.MoveTo(te.mainObject, moveTable);
 		}else if (tt ==TweenType.ScaleHide || tt ==TweenType.ScaleDisplay) {

@@ -8,8 +8,8 @@ public class lockCamBtn : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Starts as "Off" whatever the real enabled state of toc is.
-		displayState.text = "Off";
+		// Starts with the real enabled state of toc.
+		displayState.text = toc.enabled ? "On" : "Off";
 	}
 	
 	private void FingerBegin(FingerTouch fingerTouch)
