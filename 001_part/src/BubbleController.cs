@@ -81,7 +81,9 @@ public class BubbleController : MonoBehaviour {
 		Texture bubbleTex = null;
 		// Draws at random until a task qualifies; with none due, no icon is drawn and the bubble is
 		// taken down. Type 4 is never picked.
-		while(!finish && (feed<feedTarget || happy<happyTarget || energy>5 || checkTheItemCanBuySmallestPrice())){
+		// Checked once: nothing in the draw changes it, and the shop check rebuilds its list.
+		bool anyTaskDue = feed<feedTarget || happy<happyTarget || energy>5 || checkTheItemCanBuySmallestPrice();
+		while(!finish && anyTaskDue){
 			// Int Random.Range excludes the upper end, so ran is 0 to 5.
 			int ran = Random.Range(0,6);
 			currentBubbleType = ran;
