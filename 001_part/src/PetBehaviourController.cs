@@ -635,10 +635,8 @@ public class PetBehaviourController : MonoBehaviour
         }
 
         Vector3 toPetRight = this.gameObject.transform.right;
-        // The dot uses the unnormalised offset, so the 0.5 threshold also grows with distance to
-        // the target.
         Vector3 fromPetToTargetV3 = agent.pathEndPosition - this.gameObject.transform.position;
-        float dot = Vector3.Dot(toPetRight, fromPetToTargetV3);
+        float dot = Vector3.Dot(toPetRight, fromPetToTargetV3.normalized);
 
         if (agent.remainingDistance >= 0.1f)
         {

@@ -16,9 +16,9 @@ public class ScrollBarTouchControl : GUI3D {
 	
 	private void FingerMove(FingerTouch fingerTouch){
 		
-		// While a pop-up dialog is open, drags are ignored but the last touch point is not
-		// updated.
+		// While a pop-up dialog is open, drags are ignored; the last touch point still follows.
 		if(MainSceneController.inPopUpDialog > 0){
+			lastClickStartPlace = fingerTouch.hitPt;
 			return;
 		}
 		
