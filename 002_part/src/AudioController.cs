@@ -169,7 +169,7 @@ public class AudioController : MonoBehaviour
 		}
         Debug.Log("save sound " + PlayerPrefs.GetString("IsSoundOn"));
         PlayerPrefs.SetString("IsSoundOn", GetAudioController().isSoundOn ? "1" : "0");
-        Debug.Log("after save sound " + PlayerPrefs.GetString("IsSoundOn").ToString());
+        Debug.Log("after save sound " + PlayerPrefs.GetString("IsSoundOn"));
 
         // Listeners hear only sound toggles, after the new state is saved. Music toggles raise no
         // event.

@@ -84,9 +84,9 @@ public class FingerManager : MonoBehaviour
 	}
 	
 	
-	void transitionStart(bool f)
+	void transitionStart(bool isAFadeIn)
 	{
-		if (f)
+		if (isAFadeIn)
 		{
 			if(this != null)
 			{
@@ -99,9 +99,9 @@ public class FingerManager : MonoBehaviour
 		}
 	}
 	
-	void transitionComplete(bool f)
+	void transitionComplete(bool isAFadeIn)
 	{
-		if (!f){
+		if (!isAFadeIn){
 			
 			if(this != null)
 			{
@@ -246,9 +246,7 @@ public class FingerManager : MonoBehaviour
 									
 								if(col==hit.collider)
 								{
-									GameObject tGameObject=col.gameObject;
-										FingerTouch tFingerTouch=new FingerTouch(hit.point,touch.position);
-										tGameObject.SendMessage("FingerMove",tFingerTouch, SendMessageOptions.DontRequireReceiver);
+									col.gameObject.SendMessage("FingerMove",new FingerTouch(hit.point,touch.position), SendMessageOptions.DontRequireReceiver);
 										break;
 									
 								}
@@ -289,9 +287,7 @@ public class FingerManager : MonoBehaviour
 								
 								if(col==hit.collider)
 								{
-									GameObject tGameObject=col.gameObject;
-										FingerTouch tFingerTouch=new FingerTouch(hit.point,touch.position);
-										tGameObject.SendMessage("FingerStay",tFingerTouch, SendMessageOptions.DontRequireReceiver);
+									col.gameObject.SendMessage("FingerStay",new FingerTouch(hit.point,touch.position), SendMessageOptions.DontRequireReceiver);
 										break;
 									
 								}

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// This class is used for image button implementation. Child button function should be defined to TouchBeagAction, etc
+/// This class is used for image button implementation. Child button function should be defined to TouchBeginAction, etc
 /// </summary>
 public class GUI3D_Button : GUI3D {
 	

@@ -72,7 +72,7 @@ public class TouchLocalMovement : MonoBehaviour {
 		_previousHitPos = fingerTouch.hitPt;
 	}
 	
-	void FingerEnd(FingerTouch fingerEnd){
+	void FingerEnd(FingerTouch fingerTouch){
 		_isMoving = false;
 	}
 	
