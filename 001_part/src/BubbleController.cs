@@ -88,7 +88,7 @@ public class BubbleController : MonoBehaviour {
 			int ran = Random.Range(0,6);
 			currentBubbleType = ran;
 			switch(ran){
-			case 0:{
+			case BubbleType.Food:{
 				if(feed<feedTarget){
 					bubbleTex = feedTex;
 					finish =true;
@@ -97,7 +97,7 @@ public class BubbleController : MonoBehaviour {
 					finish = false;
 				}	
 			}break;
-			case 1:{
+			case BubbleType.Play:{
 				if(happy<happyTarget){
 					bubbleTex = playTex;
 					finish =true;
@@ -106,7 +106,7 @@ public class BubbleController : MonoBehaviour {
 					finish = false;
 				}					
 				}break;
-			case 2:{
+			case BubbleType.Jobs:{
 				if(energy>5){
 					bubbleTex = groomTex;
 					finish = true;

@@ -151,15 +151,15 @@ public class ComicController : MonoBehaviour {
 		}
 		switch(cbt){
 		case ComicBtnType.Close:
-			AudioController.PlayOneShot(6);
+			AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 			leaveComicPage();
 			break;
 		case ComicBtnType.NextPage:
-			AudioController.PlayOneShot(6);
+			AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 			clickNext();
 			break;
 		case ComicBtnType.PreviousPage:	
-			AudioController.PlayOneShot(6);
+			AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 			currentPage--;
 			currentPage = Mathf.Max(currentPage,0);
 			updateComicPage();

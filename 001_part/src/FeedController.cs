@@ -151,7 +151,7 @@ public class FeedController : MonoBehaviour {
 
 		switch ( fbt ) {
 	        case FeedBtnType.Close:
-                AudioController.PlayOneShot(5);
+                AudioController.PlayOneShot(AudioClipID.SFX_Close_Button);
 				CloseFeedPage( true );
 				break;
 		}

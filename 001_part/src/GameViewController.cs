@@ -119,44 +119,40 @@ public class GameViewController : MonoBehaviour {
 	}
 	
 	string getPlayLvText(){
-		string t;
 		string np;
-		int r;
+		int nextLv;
 		
-		int l = GameData.CurrentPlayerData.playerLv;
+		int lv = GameData.CurrentPlayerData.playerLv;
 		// Next level index, clamped to 1..Count; when it reaches Count there is no next entry, so
 		// no percentage is shown.
-		r = Mathf.Clamp(GameData.CurrentPlayerData.playerLv + 1,1,GameData.ShopLevelUpDatas.Count);
-		if(r >= GameData.ShopLevelUpDatas.Count){
+		nextLv = Mathf.Clamp(GameData.CurrentPlayerData.playerLv + 1,1,GameData.ShopLevelUpDatas.Count);
+		if(nextLv >= GameData.ShopLevelUpDatas.Count){
 			np = string.Empty;
 		}else{
 			// Percent of the way from this level's threshold to the next, clamped to 0..99 so it
 			// never reads 100 before the level changes. Example: thresholds 100 and 300 with 250
 			// exp gives 150/200 = 75, shown as "Lv2(75%)". Equal thresholds would divide by zero
 			// in float, and the int cast of that result is not defined by this code.
-			np = "(" + Mathf.Clamp( (int)(Mathf.Ceil((float)(GameData.CurrentPlayerData.playerExp - GameData.ShopLevelUpDatas[l].levelUpExpNeed))/(GameData.ShopLevelUpDatas[r].levelUpExpNeed - GameData.ShopLevelUpDatas[l].levelUpExpNeed) *100), 0, 99) +"%)";
+			np = "(" + Mathf.Clamp( (int)(Mathf.Ceil((float)(GameData.CurrentPlayerData.playerExp - GameData.ShopLevelUpDatas[lv].levelUpExpNeed))/(GameData.ShopLevelUpDatas[nextLv].levelUpExpNeed - GameData.ShopLevelUpDatas[lv].levelUpExpNeed) *100), 0, 99) +"%)";
 		}
 		
-		t = "Lv" + l.ToString() + np;
-		return t;
+		return "Lv" + lv.ToString() + np;
 	}
 	
 	string getBeautyLvText(){
-		string t;
 		string np;
-		int r;
+		int nextLv;
 		
-		int l = GameData.CurrentPetData.beautyLv;
-		r = Mathf.Clamp(GameData.CurrentPetData.beautyLv + 1,1,GameData.BeautyLevelUpDatas.Count);
-		if(r >= GameData.BeautyLevelUpDatas.Count){
+		int lv = GameData.CurrentPetData.beautyLv;
+		nextLv = Mathf.Clamp(GameData.CurrentPetData.beautyLv + 1,1,GameData.BeautyLevelUpDatas.Count);
+		if(nextLv >= GameData.BeautyLevelUpDatas.Count){
 			np = string.Empty;
 		}else{
 			// Same progress formula as the player level, applied to the pet's beauty thresholds.
-			np = "(" + Mathf.Clamp( (int)(Mathf.Ceil((float)(GameData.CurrentPetData.beautyExp - GameData.BeautyLevelUpDatas[l].levelUpExpNeed))/(GameData.BeautyLevelUpDatas[r].levelUpExpNeed - GameData.BeautyLevelUpDatas[l].levelUpExpNeed) *100), 0, 99) +"%)";
+			np = "(" + Mathf.Clamp( (int)(Mathf.Ceil((float)(GameData.CurrentPetData.beautyExp - GameData.BeautyLevelUpDatas[lv].levelUpExpNeed))/(GameData.BeautyLevelUpDatas[nextLv].levelUpExpNeed - GameData.BeautyLevelUpDatas[lv].levelUpExpNeed) *100), 0, 99) +"%)";
 		}
 		
-		t = "Lv" + l.ToString() + np;
-		return t;
+		return "Lv" + lv.ToString() + np;
 	}
 	
 	public void updatePetInfo(){
@@ -261,7 +257,7 @@ public class GameViewController : MonoBehaviour {
 		FlurryController.LogEvent("Button Clicked",gvbt.ToString(),"clicked");
 		switch (gvbt) {
 			case GameViewBtnType.Feed :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				displayUISet(GameViewMode.HideMainShowStatus);
@@ -269,7 +265,7 @@ public class GameViewController : MonoBehaviour {
 				FeedController.OpenFeedPage();
 				break;
 			case GameViewBtnType.Job :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				displayUISet(GameViewMode.HideMainShowStatus);
@@ -277,7 +273,7 @@ public class GameViewController : MonoBehaviour {
 				JobController.OpenJobPage();
 				break;
 			case GameViewBtnType.SwitchMenu :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InOwnBehaviourMode) return;
 				
 				MainSceneController.ChangeGameState(GameState.InGameMode);
@@ -285,7 +281,7 @@ public class GameViewController : MonoBehaviour {
 				displayUISet(GameViewMode.HideAll);
 				break;
 			case GameViewBtnType.Options :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				displayUISet(GameViewMode.HideAll);
@@ -293,7 +289,7 @@ public class GameViewController : MonoBehaviour {
 				OptionsViewController.OpenOptionsPage();
 				break;
 			case GameViewBtnType.Petting :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				MainSceneController.ChangeGameState(GameState.InPettingMode);
@@ -303,11 +299,11 @@ public class GameViewController : MonoBehaviour {
 				// Here the state is checked before the click sound, so a blocked press is silent;
 				// most other cases play the sound first.
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				QuestViewController.OpenQuestDialog();
 				break;
 			case GameViewBtnType.Play :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				displayUISet(GameViewMode.HideMainShowStatus);
@@ -315,7 +311,7 @@ public class GameViewController : MonoBehaviour {
 				PlayController.OpenPlayPage();
 				break;
 			case GameViewBtnType.Shop :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				displayUISet(GameViewMode.HideMainShowStatus);
@@ -326,13 +322,13 @@ public class GameViewController : MonoBehaviour {
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				// A show cannot be started while its result dialog is still open.
 				if(DialogController.IsDialogOpened("ShowResultDialog")) return;
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				displayUISet(GameViewMode.HideMainShowStatus);
 				MainSceneController.ChangeGameState(GameState.InShowSelection);
 				ShowViewController.OpenShowPage();
 				break;
 			case GameViewBtnType.Profile :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				// The profile page only opens when the pet is idle; otherwise the press does
@@ -344,19 +340,19 @@ public class GameViewController : MonoBehaviour {
 				}
 				break;
 			case GameViewBtnType.BuyPCoins :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				ConvertAndPurchaseController.OpenPurchasePetPointDialog();
 				break;
 			case GameViewBtnType.ConvertCoins :
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				ConvertAndPurchaseController.OpenPurchaseCoinsDialog();
 				break;
 			case GameViewBtnType.LeaveGameMode:
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				MainSceneController.ChangeGameState(GameState.InOwnBehaviourMode);
@@ -364,19 +360,19 @@ public class GameViewController : MonoBehaviour {
 				clockController.init();
 				break;
 			case GameViewBtnType.ZoomIn:
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				petInteractiveController.changeCamDistance(true);
 				break;
 			case GameViewBtnType.ZoomOut:
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				if(MainSceneController.CurrentGameState != GameState.InGameMode) return;
 				
 				petInteractiveController.changeCamDistance(false);
 				break;
 			case GameViewBtnType.FillEnergy:
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				// More than one open dialog blocks the refill prompt; this check does not require
 				// game mode.
 				if(DialogController.GetCurrentNumOfOpenedDialog() > 1) return;
@@ -397,7 +393,7 @@ public class GameViewController : MonoBehaviour {
 				}
 				break;
 			case GameViewBtnType.Tutorial:
-				AudioController.PlayOneShot(6);
+				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 				PopUpSystem.StartPopUp("MainScene");
 				break;
 			case GameViewBtnType.OpenClock:

@@ -148,7 +148,7 @@ public class JobController : MonoBehaviour {
         
 		switch ( jbt ) {
 	        case JobBtnType.Close:
-                AudioController.PlayOneShot(5);
+                AudioController.PlayOneShot(AudioClipID.SFX_Close_Button);
 				CloseJobPage( true );
 				break;
 		}

@@ -144,7 +144,7 @@ public class PlayController : MonoBehaviour {
 
 		switch ( pbt ) {
 	        case PlayBtnType.Close:
-                AudioController.PlayOneShot(5);
+                AudioController.PlayOneShot(AudioClipID.SFX_Close_Button);
 				ClosePlayPage( true );
 				break;
 		}

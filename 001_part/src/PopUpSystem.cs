@@ -373,11 +373,11 @@ public class PopUpSystem : MonoBehaviour
         switch (pubt)
         {
             case PopUpBtnType.Close:
-                AudioController.PlayOneShot(6);
+                AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
                 CloseDialog();
                 break;
             case PopUpBtnType.NextPage:
-                AudioController.PlayOneShot(6);
+                AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
                 CurrentPage++;
                 // The clamp keeps the page index valid even if the button is pressed past the last
                 // page.
@@ -385,13 +385,13 @@ public class PopUpSystem : MonoBehaviour
                 _Instance.updateTutorPage();
                 break;
             case PopUpBtnType.PreviousPage:
-                AudioController.PlayOneShot(6);
+                AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
                 CurrentPage--;
                 CurrentPage = Mathf.Max(CurrentPage, 0);
                 _Instance.updateTutorPage();
                 break;
             case PopUpBtnType.LoginFaceBook:
-                AudioController.PlayOneShot(6);
+                AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
                 CloseDialog();
                 SocialNetworkingController.LoginWithRequestedPermissions();
                 break;
