@@ -13,8 +13,7 @@ public class ScrollBar : MonoBehaviour
 	public delegate void OnScrollStart();
 
 	/// <summary>
-	/// The code also sets scrollState with the literals 0 to 3, so these constants must keep their
-	/// values.
+	/// The values scrollState takes.
 	/// </summary>
 	public const int ScrollState_None = 0x0;
 	public const int ScrollState_Animate = 0x1;
@@ -162,10 +161,10 @@ public class ScrollBar : MonoBehaviour
 		// width and height are never negative.
 		this._contentSize.x = Mathf.Max(this.contentSize.x, this._frame.width);
 		this._contentSize.y = Mathf.Max(this.contentSize.y, this._frame.height);
-		Vector2 vector = new Vector2(this._contentSize.x - this._frame.width, this._contentSize.y - this._frame.height);
+		Vector2 overflow = new Vector2(this._contentSize.x - this._frame.width, this._contentSize.y - this._frame.height);
 		// Content can move left or down from the frame origin by the overflow. For example, frame
 		// x 0 and width 10 with content width 30 allows x from -20 to 0.
-		this.contentPositionBound = new Rect(this._frame.x - vector.x, this._frame.y - vector.y, vector.x, vector.y);
+		this.contentPositionBound = new Rect(this._frame.x - overflow.x, this._frame.y - overflow.y, overflow.x, overflow.y);
 	}
 
 	private void updatePagingSnapPoints()
@@ -174,20 +173,20 @@ public class ScrollBar : MonoBehaviour
 		// There is one snap point per whole page. For example, content width 25 with frame width
 		// 10 gives pages at x 0 and x -10, and the leftover 5 gets no point. A zero-sized frame
 		// makes the division undefined.
-		int num = (int)Mathf.Floor(this.contentSize.x / this.frame.width);
-		int num2 = (int)Mathf.Floor(this.contentSize.y / this.frame.height);
-		for (int i = 0; i < num; i++)
+		int pagesX = (int)Mathf.Floor(this.contentSize.x / this.frame.width);
+		int pagesY = (int)Mathf.Floor(this.contentSize.y / this.frame.height);
+		for (int i = 0; i < pagesX; i++)
 		{
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < pagesY; j++)
 			{
 				this.snapPoints.Add(new Vector3(-i * this.frame.width, -j * this.frame.height, 0f));
 			}
 		}
 		// Both snap thresholds are set to the larger frame side, overwriting any values set in the
 		// inspector.
-		float num3 = Mathf.Max(this.frame.width, this.frame.height);
-		this.snapDistantThreshold = num3;
-		this.snapSpeedThreshold = num3;
+		float largerSide = Mathf.Max(this.frame.width, this.frame.height);
+		this.snapDistantThreshold = largerSide;
+		this.snapSpeedThreshold = largerSide;
 	}
 	
 	public Vector3 boundScrollBarPos(Vector3 pos)
@@ -204,7 +203,7 @@ public class ScrollBar : MonoBehaviour
 	
 	private void updateScrollBarPos()
 	{
-		Vector3 a = this.contentLocalPosition;
+		Vector3 previousPosition = this.contentLocalPosition;
 		switch (this.scrollState)
 		{
 		case ScrollState_Animate:
@@ -218,7 +217,7 @@ public class ScrollBar : MonoBehaviour
 			break;
 		}
 		// didScrollBarMove fires only when the position actually changed during this frame.
-		if (this.didScrollBarMove != null && this.contentLocalPosition != a)
+		if (this.didScrollBarMove != null && this.contentLocalPosition != previousPosition)
 		{
 			this.didScrollBarMove(this);
 		}
@@ -226,7 +225,7 @@ public class ScrollBar : MonoBehaviour
 	
 	private void stopMoving()
 	{
-		this.scrollState = 0;
+		this.scrollState = ScrollState_None;
 		if (this.didScrollBarStopMoving != null)
 		{
 			this.didScrollBarStopMoving(this);
@@ -251,7 +250,7 @@ public class ScrollBar : MonoBehaviour
 	public void setTargetScrollPosAnimated(Vector3 pos, bool animated)
 	{
 		// The Animate state is set first and then downgraded below when no animation is needed.
-		this.scrollState = 1;
+		this.scrollState = ScrollState_Animate;
 		pos = this.toTransfromPos(pos);
 		pos.z = 0f;
 		this.targetScrollBarPos = this.boundScrollBarPos(pos);
@@ -259,8 +258,7 @@ public class ScrollBar : MonoBehaviour
 		// When animated is false, the scroll jumps straight to the target without firing
 		// didScrollBarStopMoving. An animated request to the current position stops at once and
 		// does fire it.
-		bool flag = animated && this.targetScrollBarPos != this.contentLocalPosition;
-		if (flag)
+		if (animated && this.targetScrollBarPos != this.contentLocalPosition)
 		{
 			this.previousSpeed = this.smoothSpeed.magnitude;
 			this.reachMinSpeed = false;
@@ -273,7 +271,7 @@ public class ScrollBar : MonoBehaviour
 			}
 			else
 			{
-				this.scrollState = 0;
+				this.scrollState = ScrollState_None;
 			}
 			this.contentLocalPosition = this.targetScrollBarPos;
 		}
@@ -281,10 +279,10 @@ public class ScrollBar : MonoBehaviour
 	
 	private void updateAnimation()
 	{
-		Vector3 vector = this.contentLocalPosition;
+		Vector3 position = this.contentLocalPosition;
 		// The view arrives when it is within one frame's worth of the minimum speed of 0.4 per
 		// second.
-		if (Vector3.Distance(vector, this.targetScrollBarPos) < 0.4f * Time.deltaTime)
+		if (Vector3.Distance(position, this.targetScrollBarPos) < animationSpeedMin * Time.deltaTime)
 		{
 			this.contentLocalPosition = this.targetScrollBarPos;
 			this.smoothSpeed = Vector3.zero;
@@ -293,20 +291,20 @@ public class ScrollBar : MonoBehaviour
 		}
 		if (!this.reachMinSpeed)
 		{
-			vector.x = Mathf.SmoothDamp(vector.x, this.targetScrollBarPos.x, ref this.smoothSpeed.x, this.smoothTime);
-			vector.y = Mathf.SmoothDamp(vector.y, this.targetScrollBarPos.y, ref this.smoothSpeed.y, this.smoothTime);
+			position.x = Mathf.SmoothDamp(position.x, this.targetScrollBarPos.x, ref this.smoothSpeed.x, this.smoothTime);
+			position.y = Mathf.SmoothDamp(position.y, this.targetScrollBarPos.y, ref this.smoothSpeed.y, this.smoothTime);
 			float magnitude = this.smoothSpeed.magnitude;
 			// Once SmoothDamp slows below 0.4 and is still slowing down, motion switches to a
 			// constant crawl at 0.4 per second. This keeps the view from approaching the target
 			// forever without reaching it.
-			this.reachMinSpeed = (magnitude < this.previousSpeed && this.smoothSpeed.magnitude < 0.4f);
+			this.reachMinSpeed = (magnitude < this.previousSpeed && this.smoothSpeed.magnitude < animationSpeedMin);
 			this.previousSpeed = magnitude;
 		}
 		if (this.reachMinSpeed)
 		{
-			vector = this.contentLocalPosition + this.smoothSpeed.normalized * 0.4f * Time.deltaTime;
+			position = this.contentLocalPosition + this.smoothSpeed.normalized * animationSpeedMin * Time.deltaTime;
 		}
-		this.contentLocalPosition = vector;
+		this.contentLocalPosition = position;
 	}
 	
 	public void scroll(Vector3 movement)
@@ -319,7 +317,7 @@ public class ScrollBar : MonoBehaviour
 		{
 			return;
 		}
-		this.scrollState = 2;
+		this.scrollState = ScrollState_Slide;
 		if (!this.isScrolling)
 		{
 			this.isScrolling = true;
@@ -341,7 +339,7 @@ public class ScrollBar : MonoBehaviour
 		speed = this.fixFlip(speed);
 		// A release is ignored unless a drag is in progress, so a tap without movement does not
 		// start a slide.
-		if (this.scrollState != 2)
+		if (this.scrollState != ScrollState_Slide)
 		{
 			return;
 		}
@@ -358,16 +356,16 @@ public class ScrollBar : MonoBehaviour
 			return;
 		}
 		// The slide speed decays linearly to zero over smoothTime seconds after release.
-		float num = (Time.time - this.endScrolTime) / this.smoothTime;
-		if (num < 1f)
+		float progress = (Time.time - this.endScrolTime) / this.smoothTime;
+		if (progress < 1f)
 		{
-			this.smoothSpeed.x = Mathf.Lerp(this.scrolInitSpeed.x, 0f, num);
-			this.smoothSpeed.y = Mathf.Lerp(this.scrolInitSpeed.y, 0f, num);
-			Vector3 vector = this.contentLocalPosition;
+			this.smoothSpeed.x = Mathf.Lerp(this.scrolInitSpeed.x, 0f, progress);
+			this.smoothSpeed.y = Mathf.Lerp(this.scrolInitSpeed.y, 0f, progress);
+			Vector3 previousPosition = this.contentLocalPosition;
 			this.contentLocalPosition += this.smoothSpeed * Time.deltaTime;
 			this.contentLocalPosition = this.boundScrollBarPos(this.contentLocalPosition);
 			// The speed is recomputed from the clamped move, so hitting an edge zeroes that axis.
-			this.smoothSpeed = (this.contentLocalPosition - vector) / Time.deltaTime;
+			this.smoothSpeed = (this.contentLocalPosition - previousPosition) / Time.deltaTime;
 			if (!this.checkSnapping() && this.smoothSpeed.magnitude == 0f)
 			{
 				this.stopMoving();
@@ -391,34 +389,34 @@ public class ScrollBar : MonoBehaviour
 		{
 			return false;
 		}
-		Vector3 vector = this.findNearestSnapPoint(this.contentLocalPosition);
-		this.snappingPoint = this.toTransfromPos(vector);
-		Vector3 vector2 = this.snappingPoint - this.contentLocalPosition;
-		if (vector2.magnitude > this.snapDistantThreshold)
+		Vector3 nearestPoint = this.findNearestSnapPoint(this.contentLocalPosition);
+		this.snappingPoint = this.toTransfromPos(nearestPoint);
+		Vector3 toSnapPoint = this.snappingPoint - this.contentLocalPosition;
+		if (toSnapPoint.magnitude > this.snapDistantThreshold)
 		{
 			return false;
 		}
-		bool flag = this.smoothSpeed.magnitude > this.snapSpeedThreshold / 2f;
+		bool isFast = this.smoothSpeed.magnitude > this.snapSpeedThreshold / 2f;
 		// When the view is still fast and moving away from the point, the snap damps back using
 		// the Animate easing. Otherwise it moves at a fixed speed toward the point, twice as fast
 		// when it is already slow.
-		this.isSnapDamping = (flag && (vector2.x * this.smoothSpeed.x < 0f || vector2.y * this.smoothSpeed.y < 0f));
+		this.isSnapDamping = (isFast && (toSnapPoint.x * this.smoothSpeed.x < 0f || toSnapPoint.y * this.smoothSpeed.y < 0f));
 		if (this.isSnapDamping)
 		{
-			this.setTargetScrollPosAnimated(vector, true);
+			this.setTargetScrollPosAnimated(nearestPoint, true);
 		}
-		else if (!flag)
+		else if (!isFast)
 		{
-			this.smoothSpeed = vector2.normalized * this.snapSpeedThreshold * 2f;
+			this.smoothSpeed = toSnapPoint.normalized * this.snapSpeedThreshold * 2f;
 		}
 		else
 		{
-			this.smoothSpeed = vector2.normalized * this.snapSpeedThreshold;
+			this.smoothSpeed = toSnapPoint.normalized * this.snapSpeedThreshold;
 		}
-		this.scrollState = 3;
+		this.scrollState = ScrollState_Snap;
 		if (this.onScrollBarSnappingTo != null)
 		{
-			this.onScrollBarSnappingTo(this, this.snapPoints.IndexOf(vector));
+			this.onScrollBarSnappingTo(this, this.snapPoints.IndexOf(nearestPoint));
 		}
 		return true;
 	}
@@ -427,14 +425,14 @@ public class ScrollBar : MonoBehaviour
 	{
 		Vector3 result = Vector3.zero;
 		// -1 means no candidate yet. An empty list returns Vector3.zero.
-		float num = -1f;
+		float nearestDistance = -1f;
 		foreach (Vector3 current in this.snapPoints)
 		{
-			float num2 = Vector3.Distance(this.toTransfromPos(current), tarPoint);
-			if (num < 0f || num2 < num)
+			float distance = Vector3.Distance(this.toTransfromPos(current), tarPoint);
+			if (nearestDistance < 0f || distance < nearestDistance)
 			{
 				result = current;
-				num = num2;
+				nearestDistance = distance;
 			}
 		}
 		return result;
