@@ -9,9 +9,9 @@ public static class TimeUtils
   public static string ConvertTimeToString(float seconds)
   {
   	int hours, minutes;
-  	int mins = 0;
+  	int secs = 0;
   	string retString = string.Empty;
-  	string preStr = "h ";
+  	string hourStr = "h ";
   	string minStr = "m ";
   	string secStr = "s";
   	
@@ -20,17 +20,17 @@ public static class TimeUtils
     minutes = (int)Mathf.Floor((seconds % hourSeconds) / minSeconds);
     // Seconds remaining within the minute; the day modulo has no effect once the hour modulo is
     // applied.
-    mins = (int)Mathf.Floor(seconds % daySeconds % hourSeconds % minSeconds);
+    secs = (int)Mathf.Floor(seconds % daySeconds % hourSeconds % minSeconds);
   	 
   	 // Leading zero units are dropped: 59 s gives "59s", 61 s gives "1m 1s".
   	 if (hours == 0){
   	 	 if (minutes ==0){
-  	 	 	retString = mins + secStr;
+  	 	 	retString = secs + secStr;
   	   }else {
-  			 retString = minutes + minStr + mins + secStr;
+  			 retString = minutes + minStr + secs + secStr;
   	   }
   	 }else {
-  	 	 retString = hours + preStr + minutes + minStr + mins + secStr;
+  	 	 retString = hours + hourStr + minutes + minStr + secs + secStr;
   	 }
   	return retString;
   }
@@ -42,20 +42,20 @@ public static class TimeUtils
   public static string GetHoursMinsString(float seconds)
   {
     int hours, minutes;
-  	int mins = 0;
+  	int secs = 0;
   	string retString = string.Empty;
-  	string preStr = "H";
+  	string hourStr = "H";
   	string minStr = "M";
   	string secStr = "S";
   	
         hours = (int)Mathf.Floor(seconds / hourSeconds);
         minutes = (int)Mathf.Floor((seconds % hourSeconds) / minSeconds);
-        mins = (int)Mathf.Floor(seconds % daySeconds % hourSeconds % minSeconds);
+        secs = (int)Mathf.Floor(seconds % daySeconds % hourSeconds % minSeconds);
   	 
   	 if (hours == 0){
-  	 	 retString = minutes + minStr + "\n" + mins + secStr;
+  	 	 retString = minutes + minStr + "\n" + secs + secStr;
   	 }else {
-  		 retString = hours + preStr + "\n" + minutes + minStr + "\n" + mins + secStr;
+  		 retString = hours + hourStr + "\n" + minutes + minStr + "\n" + secs + secStr;
   	 }
   	return retString;
   }
@@ -67,7 +67,6 @@ public static class TimeUtils
     {
         int time;
         string prefix = string.Empty;
-        string timeString = string.Empty;
         if( seconds >= hourSeconds)
         {
             // Rounds up: 5400 gives 2.
@@ -105,8 +104,7 @@ public static class TimeUtils
                 prefix = "Second";
             }
         }
-        timeString = (time).ToString() + "\n" + prefix;
-        return timeString;
+        return (time).ToString() + "\n" + prefix;
     }  
       
     /// <summary>
@@ -115,14 +113,13 @@ public static class TimeUtils
     public static string ToTimeFormat (int seconds)
     {
 		int hours, minutes;
-		int mins = 0;
+		int secs = 0;
 		
-		string formatString = string.Empty;
 		string hourStr, minStr, secStr;
     	
 		hours = (int)Mathf.Floor(seconds / (float)hourSeconds);
 		minutes = (int)Mathf.Floor((seconds % hourSeconds) / (float)minSeconds);
-		mins = (int)Mathf.Floor(((seconds % daySeconds % hourSeconds) % minSeconds));     
+		secs = (int)Mathf.Floor(((seconds % daySeconds % hourSeconds) % minSeconds));     
 	
 	  // Negative parts are shown as 00 through Mathf.Max.
 	  if (hours < 10)
@@ -143,17 +140,16 @@ public static class TimeUtils
 	  	minStr = minutes.ToString();
 	  }
 	  
-	  if (mins < 10)
+	  if (secs < 10)
 	  {
-	  	secStr = "0" + Mathf.Max(mins, 0);
+	  	secStr = "0" + Mathf.Max(secs, 0);
 	  } 
 	  else
 	  {
-	  	secStr = mins.ToString();
+	  	secStr = secs.ToString();
 	  }
    
-	  formatString = hourStr + ":" + minStr + ":" + secStr;
-	  return formatString;
+	  return hourStr + ":" + minStr + ":" + secStr;
     }
 	
 }

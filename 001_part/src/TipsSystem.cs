@@ -54,10 +54,10 @@ public class TipsSystem : MonoBehaviour {
             // still restarts its 5-minute wait.
             _TipsShownInfo[tipsType] = Time.time + 5*60;//Show 5 minutes tip
 
-			string[] sTemp;
+			string[] choices;
 			int tipsCounter = 0;
 
-			List<string> images = new List<string>();
+			List<string> tips = new List<string>();
 
 			switch (tipsType) {
 			case TipsType.FreeMode:
@@ -67,7 +67,7 @@ public class TipsSystem : MonoBehaviour {
 				if (tipsCounter >= 3) return;
 				PlayerPrefs.SetInt("freeModeTips",tipsCounter+1);
 
-				images.Add("In this desktop mode, your cat will roam freely in the room! Touch anywhere to command your cat!");
+				tips.Add("In this desktop mode, your cat will roam freely in the room! Touch anywhere to command your cat!");
 			break;
 			case TipsType.CommandMode:
 				
@@ -76,75 +76,75 @@ public class TipsSystem : MonoBehaviour {
 				PlayerPrefs.SetInt("commandModeTips",tipsCounter+1);
 
 
-				images.Add("In this mode, you can take care of your cat with various options.");
-				images.Add("To achieve higher minigame score, you can also look into keeping happiness and hungry level as high as possible.");
-				images.Add("Visit your cat often! The place gets messy whenever you're not around! Earn some free coins on the way!");
+				tips.Add("In this mode, you can take care of your cat with various options.");
+				tips.Add("To achieve higher minigame score, you can also look into keeping happiness and hungry level as high as possible.");
+				tips.Add("Visit your cat often! The place gets messy whenever you're not around! Earn some free coins on the way!");
 			break;
 			case TipsType.RefillEnergy:
 
-				images.Add("If you're running out of energy, you can refill it using Paws!");
+				tips.Add("If you're running out of energy, you can refill it using Paws!");
 			
 			break;
 
 			case TipsType.DoQuest:
 				
-				images.Add("Complete quests to earn bonus rewards!");
+				tips.Add("Complete quests to earn bonus rewards!");
 				
 				break;
 			
 			case TipsType.Play:
 
-				sTemp = new string[]{"Play with you cat regularly to keep them happy!","Cat loves hiding in the Tunnel!"};
+				choices = new string[]{"Play with you cat regularly to keep them happy!","Cat loves hiding in the Tunnel!"};
 
 				// Random.Range with int arguments excludes the maximum, so the index stays within
 				// the array.
-				images.Add(sTemp[UnityEngine.Random.Range(0,sTemp.Length)]);
+				tips.Add(choices[UnityEngine.Random.Range(0,choices.Length)]);
 
 			break;
 			
 			case TipsType.Feed:
 
 
-				sTemp = new string[]{"Feed your cat regularly to keep them healthy!","Higher level foods are more nutritious for your cat. They will be full quicker!",
+				choices = new string[]{"Feed your cat regularly to keep them healthy!","Higher level foods are more nutritious for your cat. They will be full quicker!",
 					"Goodness Premium Canned Cat food is the nest you can get for you cat!"};
-				images.Add(sTemp[UnityEngine.Random.Range(0,sTemp.Length)]);
+				tips.Add(choices[UnityEngine.Random.Range(0,choices.Length)]);
 				
 			break;
 			
 			case TipsType.MiniGame:
 
-				sTemp = new string[]{"Earn more money by competing in Runways!","Each stage has a challenger that you need to beat!",
+				choices = new string[]{"Earn more money by competing in Runways!","Each stage has a challenger that you need to beat!",
 					"Are you able to achieve 3 stars in every stage?","The more combos you get, the higher score you will achieve!"};
-				images.Add(sTemp[UnityEngine.Random.Range(0,sTemp.Length)]);
+				tips.Add(choices[UnityEngine.Random.Range(0,choices.Length)]);
 				
 				break;
 			
 			case TipsType.Shopping:
 
-				sTemp = new string[]{"Dress up your cat to earn extra score in Runway competitions!","Buy your cat some times to play with!",
+				choices = new string[]{"Dress up your cat to earn extra score in Runway competitions!","Buy your cat some times to play with!",
 					"You can change your cat's color!","Out of Paws? You can purchase them in the shop!"};
-				images.Add(sTemp[UnityEngine.Random.Range(0,sTemp.Length)]);
+				tips.Add(choices[UnityEngine.Random.Range(0,choices.Length)]);
 				
 				break;
 			
 			case TipsType.Train:
 
-				sTemp = new string[]{"Earn more money by competing in Runways!","Star Levels can be unlocked by training cat poses!"};
+				choices = new string[]{"Earn more money by competing in Runways!","Star Levels can be unlocked by training cat poses!"};
 				
-				images.Add(sTemp[UnityEngine.Random.Range(0,sTemp.Length)]);
+				tips.Add(choices[UnityEngine.Random.Range(0,choices.Length)]);
 				
 				break;
 			
 			case TipsType.BackToFacebook:
 				
-				images.Add("Press the Back button to return to the game!");
+				tips.Add("Press the Back button to return to the game!");
 				break;
 			}
 
 			// CommandMode queues three toasts at once; the other types send one, and a type with
 			// no case sends none.
-			foreach (string imagePath in images) {
-                ToastController.ShowToast(imagePath);
+			foreach (string tip in tips) {
+                ToastController.ShowToast(tip);
 
 			}
 
