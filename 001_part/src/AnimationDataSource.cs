@@ -57,16 +57,14 @@ public class AnimationDataSource : MonoBehaviour {
 				// The literal "none" marks an entry with no particles; a name not found in the
 				// object list leaves particlesName null.
 				if(bunInfo.particlesName != "none"){
-					string pName = bunInfo.particlesName;
-					bunSource.particlesName = bundledAnimationObject.getAnimatioObj(pName);
+					bunSource.particlesName = bundledAnimationObject.getAnimatioObj(bunInfo.particlesName);
 					bunSource.particlesType = bunInfo.particlesType;
 					bunSource.particlesStartFrame = bunInfo.particlesStartFrame;
 					bunSource.particlesEndFrame = bunInfo.particlesEndFrame;
 				}
 				// The object is looked up only when the entry has a bundled animation name.
 				if(bunInfo.bundledAnimationName != string.Empty){
-					string objName = bunInfo.ObjectName;
-					bunSource.bundledAnimationObject = bundledAnimationObject.getAnimatioObj(objName);
+					bunSource.bundledAnimationObject = bundledAnimationObject.getAnimatioObj(bunInfo.ObjectName);
 				}
 				bunSource.needHideObject = bunInfo.needHideObject;	
 				bunSource.useCallBack = bunInfo.useCallBack;

@@ -62,10 +62,10 @@ public class AskForLoginFB : MonoBehaviour
 	
 	//-----
 	
-	private void onLevelUp(int i)
+	private void onLevelUp(int shopLv)
 	{
 		// Asks for login at every shop level divisible by 5, such as 5, 10 and 15, until rewarded.
-		if(i%5==0&&!GameData.GameStatisticsDatas.getLoginFBGetReward)
+		if(shopLv%5==0&&!GameData.GameStatisticsDatas.getLoginFBGetReward)
 		{
 			OpenAskForLoginFBDialog();
 		}

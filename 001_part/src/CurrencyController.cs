@@ -77,19 +77,19 @@ public static class CurrencyController
 	
 	public static void ConvertCoins(int amount)
 	{
-		string a=amount.ToString();
+		string rateKey=amount.ToString();
 
 		// Coins are added before premium is spent; a missing rate key throws before either change.
-		AddCoins(CurrencyType.BasicCoin,CurrencyRatioOfPremium[a].basicCoinsConvertedTo);
+		AddCoins(CurrencyType.BasicCoin,CurrencyRatioOfPremium[rateKey].basicCoinsConvertedTo);
         SpendCoins(CurrencyType.PremiumCoin,amount);
 	}
 	
 	public static void ConvertPetPoints(int amount)
 	{
-		string a=amount.ToString();
+		string rateKey=amount.ToString();
 
-		AddCoins(CurrencyType.PremiumCoin,CurrencyRatioOfCoins[a].premiumCoins);
-        SpendCoins(CurrencyType.BasicCoin,CurrencyRatioOfCoins[a].basicCoinsConvertedTo);
+		AddCoins(CurrencyType.PremiumCoin,CurrencyRatioOfCoins[rateKey].premiumCoins);
+        SpendCoins(CurrencyType.BasicCoin,CurrencyRatioOfCoins[rateKey].basicCoinsConvertedTo);
 	}
 	
 	public static void CustomConvertCoins(int usedAmount,int convertTimes,string convertPackName)

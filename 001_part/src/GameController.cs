@@ -592,9 +592,9 @@ public class GameController : MonoBehaviour {
 	
 	private void checkLevelUp()
 	{
-		int currentMoney = GameData.CurrentPlayerData.playerLv;
+		int currentLv = GameData.CurrentPlayerData.playerLv;
 		int newLevel = 0;
-		for(int i = currentMoney ; i < GameData.ShopLevelUpDatas.Count ; i++)
+		for(int i = currentLv ; i < GameData.ShopLevelUpDatas.Count ; i++)
 		{
 			if(GameData.CurrentPlayerData.playerExp >= GameData.ShopLevelUpDatas[i].levelUpExpNeed)
 			{
@@ -604,7 +604,7 @@ public class GameController : MonoBehaviour {
 				break;
 		}
 		
-		if(currentMoney < newLevel)
+		if(currentLv < newLevel)
 		{
 			GameData.CurrentPlayerData.playerLv = newLevel;
 			if(OnShopLevelUp != null)
@@ -622,9 +622,9 @@ public class GameController : MonoBehaviour {
 	
 	private void checkBeautyLevelUp()
 	{
-		int currentMoney = GameData.CurrentPetData.beautyLv;
+		int currentLv = GameData.CurrentPetData.beautyLv;
 		int newLevel = 0;
-		for(int i = currentMoney ; i < GameData.BeautyLevelUpDatas.Count ; i++)
+		for(int i = currentLv ; i < GameData.BeautyLevelUpDatas.Count ; i++)
 		{
 			if(GameData.CurrentPetData.beautyExp >= GameData.BeautyLevelUpDatas[i].levelUpExpNeed)
 			{
@@ -634,7 +634,7 @@ public class GameController : MonoBehaviour {
 				break;
 		}
 		
-		if(currentMoney < newLevel)
+		if(currentLv < newLevel)
 		{
 			GameData.CurrentPetData.beautyLv = newLevel;
 			if(OnBeautyLevelUp != null)

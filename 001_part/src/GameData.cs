@@ -299,10 +299,7 @@ public class GameData{
 	
 	private static void InitLastTimeLogin () {
 		if (!System.IO.File.Exists(DocumentDirectory()+"lastTimeLogin.xml")) {
-			DateTime dateTime = new DateTime();
-			DateTime now = DateTime.Now;
-			dateTime = now;
-			LastLoginTime = dateTime;
+			LastLoginTime = DateTime.Now;
 			SaveLastTimeLogin();
 		}
 		LastLoginTime = XMLSerializer.DeserializeObject<System.DateTime>(DocumentDirectory()+"lastTimeLogin.xml",true,true);
@@ -439,8 +436,7 @@ public class GameData{
 	
 	public static int GetAnimationLength(string animationName) {
 		// An animation name that is not in the map throws KeyNotFoundException.
-		int animationLength = AnimationDatasInfo[animationName].animationLength;
-		return animationLength;
+		return AnimationDatasInfo[animationName].animationLength;
 	}
 	
 	/// <summary>

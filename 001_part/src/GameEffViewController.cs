@@ -177,13 +177,13 @@ public class GameEffViewController : MonoBehaviour {
 		int[] combos = new int[tLength];
 		// Centres the digits: width is digits times spacing, and the start offset shifts left by
 		// part of it.
-		float indeX = tLength * textDisance;
+		float totalWidth = tLength * textDisance;
 		float startPosX = 0;
 		if(tLength != 1){
 			if(tLength % 2 == 0){
-				startPosX = -indeX / tLength / 2;
+				startPosX = -totalWidth / tLength / 2;
 			}else{
-				startPosX = -indeX / tLength;
+				startPosX = -totalWidth / tLength;
 			}
 		}
 		// Digit objects are only re-parented and re-placed when the count changes, e.g. going from

@@ -193,7 +193,7 @@ public class GenScrollController : MonoBehaviour {
 		
 		// 設定content的長度
         int mapCount = GameData.MapDatas.Count;
-        _Instance.scrollBar.updateContentSize(new Vector2(13.2f * mapCount, 8));
+        _Instance.scrollBar.updateContentSize(new Vector2(_Instance.mapDistance * mapCount, 8));
         _Instance.scrollBar.updatePaging(true);
 		
         _Instance.genedBtn = new GameObject[mapCount];

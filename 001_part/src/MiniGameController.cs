@@ -288,12 +288,12 @@ public class MiniGameController : MonoBehaviour
             
             // _createBtnStartPoint.z is 0, so the offset is 1 on even buttons and 0 on odd ones,
             // staggering the lanes.
-            float randomXBtnPoint = _createBtnStartPoint.z + ((_currentBtnNum % 2 == 0) ? 1 : 0);
+            float zOffset = _createBtnStartPoint.z + ((_currentBtnNum % 2 == 0) ? 1 : 0);
 
             // The offset is added to z a second time here, so both start and end use z equal to
             // the offset.
-            genGameBtn[0].transform.localPosition = new Vector3(_createBtnStartPoint.x, _createBtnStartPoint.y, _createBtnStartPoint.z + randomXBtnPoint);
-            iTween.MoveTo(genGameBtn[0].gameObject, iTween.Hash("x", _createBtnEndPoint.x, "y", _createBtnEndPoint.y, "z", _createBtnEndPoint.z + randomXBtnPoint, "time", att.toEndPointSec, "islocal", true, "easetype", iTween.EaseType.linear, "oncomplete", "onMoveComplete", "oncompleteTarget", gameObject, "oncompleteparams", genGameBtn[0].gameObject));
+            genGameBtn[0].transform.localPosition = new Vector3(_createBtnStartPoint.x, _createBtnStartPoint.y, _createBtnStartPoint.z + zOffset);
+            iTween.MoveTo(genGameBtn[0].gameObject, iTween.Hash("x", _createBtnEndPoint.x, "y", _createBtnEndPoint.y, "z", _createBtnEndPoint.z + zOffset, "time", att.toEndPointSec, "islocal", true, "easetype", iTween.EaseType.linear, "oncomplete", "onMoveComplete", "oncompleteTarget", gameObject, "oncompleteparams", genGameBtn[0].gameObject));
           
             genGameBtn.RemoveAt(0);
         }
@@ -618,8 +618,7 @@ public class MiniGameController : MonoBehaviour
         {
             totalGoodPerformance += miniGameStageResult[i].perfect + miniGameStageResult[i].good;
         }
-        int perfectNum = totalPerfect;
-        if (wholeCount == perfectNum)
+        if (wholeCount == totalPerfect)
         {
             rank = 0;
         }
@@ -791,7 +790,6 @@ public class MiniGameController : MonoBehaviour
 
     private int getTotalMark()
     {
-        int totalMark = 0;
         int tolPerfect = 0;
         int tolGood = 0;
 
@@ -825,8 +823,7 @@ public class MiniGameController : MonoBehaviour
 
         // Each bonus multiplies. E.g. 10 perfect, 5 good, combo 8 gives 15400; food 50, happiness
         // 20, additional 50 of 100 give 15400×1.5×1.2×1.5 = 41580.
-        totalMark = (int)Mathf.Ceil(((tolPerfect * perfectMark) + (tolGood * goodMark) + (_maxCombo * comboMark)) * (1.0f + (GameData.CurrentPetData.food / 100.0f)) * (1.0f + (GameData.CurrentPetData.happiness / 100.0f)) * (1.0f + ((float)additionalPoint / (float)maxAdditionalPoint)));
-        return totalMark;
+        return (int)Mathf.Ceil(((tolPerfect * perfectMark) + (tolGood * goodMark) + (_maxCombo * comboMark)) * (1.0f + (GameData.CurrentPetData.food / 100.0f)) * (1.0f + (GameData.CurrentPetData.happiness / 100.0f)) * (1.0f + ((float)additionalPoint / (float)maxAdditionalPoint)));
 
     }
 	
@@ -843,7 +840,7 @@ public class MiniGameController : MonoBehaviour
 	/// Editor menu action that refills the pool from btnPool's children.
 	/// </summary>
 	[ContextMenu("fill gen btn")]
-	public void fixDimension()
+	public void fillGenBtn()
 	{
 		ActionTapTargetBody[] btns = btnPool.GetComponentsInChildren<ActionTapTargetBody>();
 		genGameBtn = new List<ActionTapTargetBody>();

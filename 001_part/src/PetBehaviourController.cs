@@ -127,18 +127,18 @@ public class PetBehaviourController : MonoBehaviour
 
     private void addListener()
     {
-        AnimationController.Animation_End += new Action<string>(animationEnd);
+        AnimationController.Animation_End += animationEnd;
 
-        PetPettingDetector.OnPettingPet += new Action(onPetting);
-        PetPettingDetector.OnFinishPetting += new Action(onFinishPetting);
+        PetPettingDetector.OnPettingPet += onPetting;
+        PetPettingDetector.OnFinishPetting += onFinishPetting;
     }
 
     private void removeListener()
     {
-        AnimationController.Animation_End -= new Action<string>(animationEnd);
+        AnimationController.Animation_End -= animationEnd;
 
-        PetPettingDetector.OnPettingPet -= new Action(onPetting);
-        PetPettingDetector.OnFinishPetting -= new Action(onFinishPetting);
+        PetPettingDetector.OnPettingPet -= onPetting;
+        PetPettingDetector.OnFinishPetting -= onFinishPetting;
     }
 
     void OnDestroy()
@@ -608,13 +608,13 @@ public class PetBehaviourController : MonoBehaviour
 
     private IEnumerator idleTimer()
     {
-        yield return new WaitForSeconds((float)UnityEngine.Random.Range(7, 10));
+        yield return new WaitForSeconds(UnityEngine.Random.Range(7, 10));
         randomPetBehaviour();
     }
 
     private IEnumerator sleepTimer()
     {
-        yield return new WaitForSeconds((float)UnityEngine.Random.Range(8, 15));
+        yield return new WaitForSeconds(UnityEngine.Random.Range(8, 15));
         randomPetBehaviour();
     }
 
@@ -1079,8 +1079,7 @@ public class PetBehaviourController : MonoBehaviour
     {
         playAnimation("happy0");
 
-        GenericItemData gameData = GameData.GenericItemDatas[GameData.GetFullName(currentPlayItemType, currentPlayItemIndex)];
-        currentGenericItemData = gameData;
+        currentGenericItemData = GameData.GenericItemDatas[GameData.GetFullName(currentPlayItemType, currentPlayItemIndex)];
     }
 
     private void genHappyModeEff(GenericItemData gid)

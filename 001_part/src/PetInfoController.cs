@@ -184,10 +184,10 @@ public class PetInfoController : MonoBehaviour {
     /// gives an empty string.
     /// </summary>
     public string getRankingText() {
-        int totalPetLv = GameData.CurrentPlayerData.playerLv;
+        int playerLv = GameData.CurrentPlayerData.playerLv;
         List<AchievementData> allRankLv = GameData.AchievementDatas;
         for (int i = allRankLv.Count - 1; i >= 0; i--) {
-            if (totalPetLv == allRankLv[i].unlockLv)
+            if (playerLv == allRankLv[i].unlockLv)
                 return allRankLv[i].achievementName;
         }
         return string.Empty;

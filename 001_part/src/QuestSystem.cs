@@ -391,35 +391,35 @@ public class QuestSystem : MonoBehaviour
 						continue;
 				}									
 
-                string bQuestID = GetBelongingQuestGroup(q.questInfo.type);
+                string groupID = GetBelongingQuestGroup(q.questInfo.type);
 
                 // With ordering on, only the quest whose order is one past the finished one
                 // qualifies.
                 if (_Instance.showQuestsInOrder && toBeRemovedQuest.questInfo.order + 1 != q.questInfo.order)
                     continue;
 
-                if (!validList.ContainsKey(bQuestID))
+                if (!validList.ContainsKey(groupID))
                 {
-                    validList.Add(bQuestID, new List<Quest>());
+                    validList.Add(groupID, new List<Quest>());
                 }
 
-                validList[bQuestID].Add(q);
+                validList[groupID].Add(q);
             }
 
-            string belongQuestID = GetBelongingQuestGroup(toBeRemovedQuest.questInfo.type);
+            string removedQuestGroupID = GetBelongingQuestGroup(toBeRemovedQuest.questInfo.type);
 
-            if (validList.ContainsKey(belongQuestID) && validList[belongQuestID].Count > 0)
+            if (validList.ContainsKey(removedQuestGroupID) && validList[removedQuestGroupID].Count > 0)
             {
                 // The finished quest is dropped from candidates only when another exists, so a
                 // repeatable quest can return.
-                if (validList[belongQuestID].Count > 1)
+                if (validList[removedQuestGroupID].Count > 1)
                 {
-                    validList[belongQuestID].Remove(toBeRemovedQuest);
+                    validList[removedQuestGroupID].Remove(toBeRemovedQuest);
                 }
 
                 // Random.Range with int bounds excludes the maximum, so any index in the list can
                 // be picked.
-                Quest q = validList[belongQuestID][UnityEngine.Random.Range(0, validList[belongQuestID].Count)];
+                Quest q = validList[removedQuestGroupID][UnityEngine.Random.Range(0, validList[removedQuestGroupID].Count)];
                 q.isActive = true;
                 _ActiveQuests.Add(q.ID, q);
             }

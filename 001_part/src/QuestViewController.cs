@@ -382,24 +382,24 @@ public class QuestViewController : MonoBehaviour
   
   private void endCloseDialogAnimation(string s)
   {
-  	string tOF = string.Empty;
+  	string onCompleteMethod = string.Empty;
   	GameObject go = null;
   	
   	switch(s){
   		case "Quest":
-  			tOF = "closeQuestDialog";
+  			onCompleteMethod = "closeQuestDialog";
   			go = questDialog;
   			break;
   		
   	  case "QuestFinish":
-  			tOF = "closeQuestFinishDialog";
+  			onCompleteMethod = "closeQuestFinishDialog";
   			go = questFinishDialog;
   			break;
   	}
   	
-    // tOF names the close method iTween calls by message on this object when the tween completes.
+    // onCompleteMethod names the close method iTween calls by message on this object when the tween completes.
     Vector3 currentDialogOrgScale = dialogOrgScale[s];
-    iTween.ScaleTo(go, iTween.Hash("x", currentDialogOrgScale.x, "y", currentDialogOrgScale.y, "islocal", true, "time", dialogBoundingTime, "easetype", iTween.EaseType.linear, "oncomplete", tOF, "oncompletetarget", this.gameObject));
+    iTween.ScaleTo(go, iTween.Hash("x", currentDialogOrgScale.x, "y", currentDialogOrgScale.y, "islocal", true, "time", dialogBoundingTime, "easetype", iTween.EaseType.linear, "oncomplete", onCompleteMethod, "oncompletetarget", this.gameObject));
   }
   
   public void clickedBtn(QuestBtnType qbt)

@@ -28,10 +28,10 @@ public class RewardController : MonoBehaviour {
 	
 	public void createReward(){
 		//How many batch should gen by last login time
-		int t = TimeManager.GetUsedTime(GameData.LastLoginTime);
+		int usedTime = TimeManager.GetUsedTime(GameData.LastLoginTime);
 		// For example, 1000 elapsed units with perCoinGenTime 180 gives 5 batches. A zero or
 		// negative elapsed time gives none.
-		int totalBatches = (int) Mathf.Floor((float)t / (float)perCoinGenTime);
+		int totalBatches = (int) Mathf.Floor((float)usedTime / (float)perCoinGenTime);
 		
 		for(int i = 0; i < totalBatches; i ++){
 			StartCoroutine(genCoins());

@@ -90,7 +90,7 @@ public class ShopController : MonoBehaviour {
     /// order of the renderer and icon arrays.
     /// </summary>
     public void clickedChangeCategory(ShopCategoryType sct) {
-        AudioController.PlayOneShot(6);
+        AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
 
         currentShopCategoryType=sct;
         int current=(int)sct;
@@ -158,25 +158,25 @@ public class ShopController : MonoBehaviour {
     /// <summary>
     /// Any category not listed leaves the scroll list unchanged.
     /// </summary>
-    public void genShopPage(ShopCategoryType sct, bool b) {
+    public void genShopPage(ShopCategoryType sct, bool needReflashPos) {
         switch (sct) {
             case ShopCategoryType.Clothes:
-                _Instance.genScrollBarItem(GameData.ClothesItemDatas, b);
+                _Instance.genScrollBarItem(GameData.ClothesItemDatas, needReflashPos);
                 break;
             case ShopCategoryType.Collars:
-                _Instance.genScrollBarItem(GameData.CollarsItemDatas, b);
+                _Instance.genScrollBarItem(GameData.CollarsItemDatas, needReflashPos);
                     break;
             case ShopCategoryType.Skins:
-                _Instance.genScrollBarItem(GameData.SkinsItemDatas, b);
+                _Instance.genScrollBarItem(GameData.SkinsItemDatas, needReflashPos);
                     break;
             case ShopCategoryType.Hats:
-                _Instance.genScrollBarItem(GameData.HatsItemDatas, b);
+                _Instance.genScrollBarItem(GameData.HatsItemDatas, needReflashPos);
                     break;
             case ShopCategoryType.Tails:
-                _Instance.genScrollBarItem(GameData.TailsItemDatas, b);
+                _Instance.genScrollBarItem(GameData.TailsItemDatas, needReflashPos);
                     break;
             case ShopCategoryType.Toys:
-                _Instance.genScrollBarItem(GameData.ToysItemDatas, b);
+                _Instance.genScrollBarItem(GameData.ToysItemDatas, needReflashPos);
                     break;
         }
     }
@@ -187,14 +187,14 @@ public class ShopController : MonoBehaviour {
     }
 
 
-    private void genScrollBarItem(List<ShopItemData> lgid, bool b) {
-        GenScrollController.GenThreeBtnPerPage(lgid,b);
+    private void genScrollBarItem(List<ShopItemData> lgid, bool needReflashPos) {
+        GenScrollController.GenThreeBtnPerPage(lgid,needReflashPos);
     }
 
     //when the function call, prepare to prompt msg box i.e.(spend coin)
     //when request confirm function control the spend coin, call private method to do changing, or called the not shop msg box
     public static void ClickedShopItem(string itemType, string itemIndex) {
-        bool b = false;
+        bool needPurchase = false;
         bool alreadyOwned=false;
         _Instance._currentProduct=GameData.GetFullName(itemType, itemIndex);
         _Instance._currentProductType=itemType;
@@ -241,28 +241,28 @@ public class ShopController : MonoBehaviour {
         }
 
         // Toys are bought every time they are not yet owned. An owned dress item is put on at once
-        // without cost and closes the shop; b then stays false so no purchase is started.
+        // without cost and closes the shop; needPurchase then stays false so no purchase is started.
         if(itemType=="Toys") {
             if(!GameData.OwnedToys.Contains(_Instance._currentProduct)) {
-                b=true;
+                needPurchase=true;
             } else {
-                b=false;
+                needPurchase=false;
             }
         } else {
             if(GameData.OwnedDressItem.Contains(_Instance._currentProduct)&&itemType!="Toys") {
-                b=false;
+                needPurchase=false;
                 _Instance.petSizeAndTextureController.changePetItem(itemType, itemIndex);
                 _Instance.updateShopPage(itemType);
                 _Instance.petBehaviourController.playDress();
                 CloseShopPage(false);
                 GameController.SavePetData();
             } else {
-                b=true;
+                needPurchase=true;
             }
         }
 
 
-        if(b) {
+        if(needPurchase) {
             // check which currency it uses
             if(GameData.GenericItemDatas[_Instance._currentProduct].containsRequestType(RequestType.Coins)) {
                 _Instance._currentProductCurrency=CurrencyType.BasicCoin;
@@ -413,7 +413,7 @@ public class ShopController : MonoBehaviour {
 
         switch(sbt) {
             case ShopBtnType.Close:
-                AudioController.PlayOneShot(5);
+                AudioController.PlayOneShot(AudioClipID.SFX_Close_Button);
                 CloseShopPage(true);
                 break;
         }

@@ -250,10 +250,10 @@ public class ShowResultDialogViewController : MonoBehaviour {
 	private int getRank(string compName)
 	{
 		int[] rankArray = showController.getCurrentGameAIRank(compName);
-		int rank = GameData.CompFinishTimeData[compName].totalMark;
+		int score = GameData.CompFinishTimeData[compName].totalMark;
 		int reRank = 3;
 		for(int i=0; i<rankArray.Length; i++){
-			if( rank > rankArray[i] ){
+			if( score > rankArray[i] ){
 				reRank = i;
 				return reRank;
 			}

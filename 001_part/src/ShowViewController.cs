@@ -152,19 +152,19 @@ public class ShowViewController : MonoBehaviour {
 
         switch(mdbt) {
             case MiniGameDialogBtnType.Lock:
-                AudioController.PlayOneShot(6);
+                AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
                 openNotEnoughLvMsg();
                 break;
             case MiniGameDialogBtnType.Wait:
-                AudioController.PlayOneShot(6);
+                AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
                 openInstantFinishDialog();
                 break;
             case MiniGameDialogBtnType.Finished:
-                AudioController.PlayOneShot(6);
+                AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
                 openFinishNotice();
                 break;
             default:
-                AudioController.PlayOneShot(6);
+                AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
                 joinComp(compRegion, compIndex);
                 break;
         }
@@ -247,7 +247,7 @@ public class ShowViewController : MonoBehaviour {
 
         switch(sbt) {
             case ShowBtnType.Close:
-            AudioController.PlayOneShot(5);
+            AudioController.PlayOneShot(AudioClipID.SFX_Close_Button);
             CloseShowPage(true);
             break;
         }
@@ -280,8 +280,6 @@ public class ShowViewController : MonoBehaviour {
     }
 
     public void openFinishNotice() {
-        string compName = GameData.GetRankFullName(_currentCompRegion, _currentCompIndex);
-
         showResultDialogViewController.showResultPage(_currentCompRegion, _currentCompIndex);
     }
 

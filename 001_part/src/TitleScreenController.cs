@@ -126,14 +126,14 @@ public class TitleScreenController : MonoBehaviour
 		}
 	}
 	
-	public void clickedBtn(TitleScreenBtnType bsbt)
+	public void clickedBtn(TitleScreenBtnType tsbt)
 	{
 		if(!_canClickBtn)
 			return;
 				
-		FlurryController.LogEvent("Title Screen Button","Title Button",bsbt.ToString());;
+		FlurryController.LogEvent("Title Screen Button","Title Button",tsbt.ToString());
 		
-		switch(bsbt)
+		switch(tsbt)
 		{
 			case TitleScreenBtnType.Game:
 				AudioController.PlayOneShot(AudioClipID.SFX_Click_Button);
@@ -230,7 +230,7 @@ public class TitleScreenController : MonoBehaviour
 	
 	public void clickedDialogBtn(TitleScreenDialogBtnType tsdbt)
 	{
-		FlurryController.LogEvent("Title Screen Button","Create Cat",tsdbt.ToString());;
+		FlurryController.LogEvent("Title Screen Button","Create Cat",tsdbt.ToString());
 		
 		switch(tsdbt)
 		{

@@ -43,11 +43,11 @@ public class TouchTarget : GUI3D
 	}
 	
 	//-----
-	private void onQuestDialogActive(List<string> ls)
+	private void onQuestDialogActive(List<string> openedDialogs)
 	{
 		// Taps are disabled while any quest dialog is listed and enabled again when the list is
 		// empty.
-		if(ls.Count>0)
+		if(openedDialogs.Count>0)
 		{
 			_canClick=false;
 		}
@@ -119,7 +119,7 @@ public class TouchTarget : GUI3D
 	}
 	
 	
-	void genPointer(Vector3 v)
+	void genPointer(Vector3 target)
 	{
 		// Only one pointer exists at a time; the old one and its timer are removed before a new
 		// one is made.
@@ -130,7 +130,7 @@ public class TouchTarget : GUI3D
 		}
 		
 		genPointerPlace=Instantiate(pointerObj) as GameObject;
-		genPointerPlace.transform.position=v;
+		genPointerPlace.transform.position=target;
 		
 		StartCoroutine("destoryPointer",destoryTime);
 	}

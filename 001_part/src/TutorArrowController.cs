@@ -60,7 +60,7 @@ public class TutorArrowController : MonoBehaviour {
 
     }
 
-    void createArrow(string s) {
+    void createArrow(string questKey) {
 
         // Only one arrow exists at a time.
         if (arrowObj != null)
@@ -70,7 +70,7 @@ public class TutorArrowController : MonoBehaviour {
 
 
         arrowObj = (GameObject)Instantiate(Resources.Load(arrowPrefabPath));
-        switch (s)
+        switch (questKey)
         {
             case "Quest_0":
                 arrowObj.transform.parent = feedBtnObj.transform;
@@ -90,8 +90,7 @@ public class TutorArrowController : MonoBehaviour {
         }
         // Centred on the button it is parented to.
         arrowObj.transform.localPosition = Vector3.zero;
-        TutorArrowInfo arrowObjInfo = arrowObj.GetComponent<TutorArrowInfo>();
-        arrowObjInfo.bouncingIcon();
+        arrowObj.GetComponent<TutorArrowInfo>().bouncingIcon();
         StartCoroutine(bouncingArrow(arrowObj));
     }
 

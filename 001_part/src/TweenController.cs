@@ -52,9 +52,7 @@ public class TweenController : MonoBehaviour {
 	public static TweenController CreateInstance() {
 		
         GameObject newObject = new GameObject();
-        TweenController newController = newObject.AddComponent<TweenController>();
-		
-        return newController;
+        return newObject.AddComponent<TweenController>();
     }
 	
 	/// <summary>

@@ -22,11 +22,11 @@ public class testHalo : MonoBehaviour
 	private void switchHalo()
 	{
 	  // Alternates every second: yellow on even ticks, white on odd ticks.
-	  enableWhite(currentIndex % 2 == 0);
+	  enableYellow(currentIndex % 2 == 0);
 	  currentIndex ++;
 	}
 	
-	private void enableWhite(bool b)
+	private void enableYellow(bool b)
 	{
 	   yellow.SetActiveRecursively(b);
 	   white.SetActiveRecursively(!b);
